@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum TournamentState
+{
+	SELECT,
+	START,
+	COMPETITOR,
+	JSSHOP,
+	RANKING,
+}

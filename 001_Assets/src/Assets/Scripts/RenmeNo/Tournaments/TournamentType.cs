@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum TournamentType
+{
+	Open,
+	Grand_Prix,
+	Master_Series,
+	World_Cup,
+	Youth_Series,
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum TransitionType
+{
+	NONE,
+	SLIDE,
+	FADE,
+	POP,
+	FLIP
+}

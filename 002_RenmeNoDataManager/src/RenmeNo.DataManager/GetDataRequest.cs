@@ -1,0 +1,39 @@
+namespace RenmeNo.DataManager
+{
+    using PlayerTags.HttpDelegate;
+    using RenmeNo.Logging;
+    using PlayerTags.GenericLogics;
+    using RenmeNo.SettingsManager;
+    using PlayerTags.Core;
+    using System;
+    public class GetDataRequest: StandardRequest
+    {
+        private const string MODE_GETDATA = "getdata";
+        public GetDataRequest()
+        {
+            SetMode();
+        }
+
+        public override void SetMode()
+        {
+            Settings.SetMode(MODE_GETDATA);
+        }
+
+        public void SetData(string jsonString)
+        {
+            Settings.AddString("columnnames", jsonString);
+        }
+
+		public void Send(Action<Request> callback)
+		{
+			Debug.Log("Settings.ServiceUrl : "+Settings.ServiceUrl);
+			Send(Settings.ServiceUrl, callback);
+		}
+		
+		public override void Send()
+        {
+
+        }
+
+    }
+}

@@ -1,0 +1,39 @@
+namespace RenmeNo.DataManager
+{
+    using PlayerTags.HttpDelegate;
+    using RenmeNo.Logging;
+    using PlayerTags.GenericLogics;
+    using RenmeNo.SettingsManager;
+    using PlayerTags.Core;
+    using System;
+    public class SaveDataRequest : StandardRequest
+    {
+        private const string MODE_SAVEDATA = "update";
+
+        public SaveDataRequest()
+        {
+            SetMode();
+        }
+
+        public override void SetMode()
+        {
+            Settings.SetMode(MODE_SAVEDATA);
+        }
+
+        public void SetData(string jsonString)
+        {
+            Settings.AddString("columnsandvalue", jsonString);
+        }
+
+		public void Send(Action<Request> callback)
+		{
+			Debug.Log("Settings.ServiceUrl : "+Settings.ServiceUrl);
+			Send(Settings.ServiceUrl, callback);
+		}
+
+		public override void Send()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace RenmeNo.DataManager
+{
+    using PlayerTags.GenericLogics;
+    public class SaveDataResponse : StandardResponse
+    {
+    }
+}
