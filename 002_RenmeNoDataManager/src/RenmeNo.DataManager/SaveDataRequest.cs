@@ -1,10 +1,10 @@
 namespace RenmeNo.DataManager
 {
-    using PlayerTags.HttpDelegate;
+    using RenmeNo.HttpDelegate;
     using RenmeNo.Logging;
-    using PlayerTags.GenericLogics;
+    using RenmeNo.GenericLogics;
     using RenmeNo.SettingsManager;
-    using PlayerTags.Core;
+    using RenmeNo.Core;
     using System;
     public class SaveDataRequest : StandardRequest
     {

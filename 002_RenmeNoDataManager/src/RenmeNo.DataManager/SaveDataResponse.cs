@@ -1,6 +1,6 @@
 namespace RenmeNo.DataManager
 {
-    using PlayerTags.GenericLogics;
+    using RenmeNo.GenericLogics;
     public class SaveDataResponse : StandardResponse
     {
     }

@@ -1,10 +1,10 @@
 using System;
-using PlayerTags.Core;
-using PlayerTags.HttpDelegate;
+using RenmeNo.Core;
+using RenmeNo.HttpDelegate;
 using RenmeNo.Logging;
 using RenmeNo.SettingsManager;
-using PlayerTags.Core.Utils;
-using PlayerTags.GenericLogics;
+using RenmeNo.Core.Utils;
+using RenmeNo.GenericLogics;
 using System.Collections;
 
 namespace RenmeNo.UserManager
