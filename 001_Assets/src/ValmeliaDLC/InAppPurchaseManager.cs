@@ -215,7 +215,7 @@ public class InAppPurchaseManager : MonoBehaviour
 		uiController = GameObject.Find("IAP_UIController").GetComponent<UIController>();
 		tempUI = new TempUISystem("IAPBox", s, TransitionType.POP, LeanTweenType.easeOutQuad);
 		tempUI.SetPop(PopDirection.CENTER);
-		tempUI.SetSpeed(TransitionSpeedType.DEFAULT);
+		tempUI.SetSpeed((int)TransitionSpeedType.DEFAULT);
 		uiController.AddUISystem(tempUI);
 		uiController.ActivateUI(true,"IAPBox");
 	}

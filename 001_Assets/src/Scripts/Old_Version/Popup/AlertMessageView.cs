@@ -16,7 +16,7 @@ public class AlertMessageView : MonoBehaviour
     // Use this for initialization
     void Awake ()
     {
-        if(AlertMessageController.Instance.messagetype == AlertMessageController.MESSAGE_TYPE.CONFIRMATION)
+        if(AlertMessageController.Instance.messagetype == AlertMessageController.MESSAGE_TYPE.CONFIRM)
         {
             messageTxt  = gameObject.transform.FindChild("ConfirmationPopUpBox/Text").gameObject.GetComponent<Text>();
 

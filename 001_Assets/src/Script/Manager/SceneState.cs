@@ -1,0 +1,20 @@
+// The screens of the game: the tips shown once on each, and the scenes the tournament flow loads.
+public enum SceneState
+{
+	HOMEMENU,
+	PLAYMENU,
+	SETTING,
+	CURRENCYSHOP,
+	EXHIBITIONSINGLE,
+	EXHIBITIONDOUBLE,
+	SELECTTOURNAMENT,
+	TOURNAMENTCOMPETITORS,
+	MULTIPLAYERLOCAL,
+	MULTIPLAYERONLINE,
+	CUSTOME,
+	TRAINING,
+	OVERALLSTAT,
+	JSSHOP,
+	MATCH,
+	STORY
+}

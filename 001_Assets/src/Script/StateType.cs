@@ -1,0 +1,8 @@
+// The states of a player's StateMachine during a rally.
+public enum StateType
+{
+    Idle,
+    Serve,
+    Action,
+    End
+}

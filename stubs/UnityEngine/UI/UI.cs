@@ -1,0 +1,84 @@
+// Stand-in for UnityEngine.UI and the canvas components: they keep their values (text,
+// sprite, colour, fill, interactable...) and a Button's onClick runs its listeners when the
+// host clicks it. Nothing is drawn.
+using System;
+using UnityEngine.Events;
+
+namespace UnityEngine
+{
+    public class Canvas : Behaviour
+    {
+        public Camera worldCamera;
+        public int sortingOrder;
+    }
+
+    public class CanvasGroup : Component
+    {
+        public float alpha = 1f;
+        public bool interactable = true;
+        public bool blocksRaycasts = true;
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public abstract class Graphic : Behaviour
+    {
+        public Color color = Color.white;
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite;
+        public float fillAmount = 1f;
+
+        public void SetNativeSize()
+        {
+        }
+    }
+
+    public class Text : Graphic
+    {
+        public string text = "";
+    }
+
+    public class Mask : Behaviour
+    {
+    }
+
+    public class Selectable : Behaviour
+    {
+        public bool interactable = true;
+
+        public bool IsInteractable()
+        {
+            return interactable && isActiveAndEnabled;
+        }
+    }
+
+    public class Button : Selectable
+    {
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent
+        {
+        }
+
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+    }
+
+    public class InputField : Selectable
+    {
+        public enum CharacterValidation
+        {
+            None = 0,
+            Integer = 1,
+            Decimal = 2,
+            Alphanumeric = 3,
+            Name = 4,
+            EmailAddress = 5
+        }
+
+        public string text = "";
+        public CharacterValidation characterValidation;
+    }
+}
