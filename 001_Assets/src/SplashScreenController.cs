@@ -77,7 +77,7 @@ public class SplashScreenController : MonoBehaviour {
 
 		if(btnSkip.IsInteractable() == true){
 
-			if(DataManager.Instance.JumpSmashVersion == GameVersion.DEFAULT){
+			if(DataManager.Instance.JumpSmashVersion == JumpSmashVersion.DEFAULT){
 				switch(currentState)
 				{
 				case SplashState.COMPANY:
@@ -138,7 +138,7 @@ public class SplashScreenController : MonoBehaviour {
 	}
 
 	public void SkipScreenAnimation(float _time){
-		if(DataManager.Instance.JumpSmashVersion == GameVersion.DEFAULT){
+		if(DataManager.Instance.JumpSmashVersion == JumpSmashVersion.DEFAULT){
 			animationClip["SplashScreen"].time			= _time;
 		}else{
 			animationClip["SplashScreen_Talvirio"].time			= _time;

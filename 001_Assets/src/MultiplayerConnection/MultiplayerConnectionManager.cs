@@ -55,6 +55,23 @@ public enum MultiplayerEventType
     INSTALL_STAGE       = 1 << 2,
 
     PRESET              = 3 << 6 | LOAD_LEVEL,   // Load Level Mask
+    PLAYERMODEL         = 1 << 6,
+    LOADGAME            = 1 << 7,
+
+    PLAYERID            = 1 << 3,
+    PLAYERTYPE          = 1 << 4,
+    STADIUM             = 1 << 5,
+    STARTER             = 1 << 8,
+    PLAYERSTATE         = 1 << 9,
+    SWIPE               = 1 << 10,
+    TAPSTART            = 1 << 11,
+    HITBALL             = 1 << 12,
+    HITNET              = 1 << 13,
+    CROSSUNDERNET       = 1 << 14,
+    TOUCHGROUND         = 1 << 15,
+    AREACHECKER         = 1 << 16,
+    ROUNDOVER           = 1 << 17,
+    SUPERSHOT           = 1 << 18,
 }
 #endregion
 

@@ -553,7 +553,7 @@ public class InAppPurchaseManager : MonoBehaviour
 		Dictionary<string,string> log = new Dictionary<string,string>();
 		
 		log.Add("Full Game", "Bought");
-		FlurryAnalyticsController.Instance.LogEvent(FlurryEventType.InAppPurchase, log, false);
+		FlurryAnalyticsController.Instance.LogEvent(FlurryEventType.InAppPurchase.ToString(), log, false);
 	}
 
 	public void LogBuyJSGoldEvent(int _type)

@@ -80,6 +80,7 @@ public class Ball : MonoBehaviour
         Flat,
         Cinematics,
         Test_Curve,
+        SUPERSHOT,
     }
 
     public Action OnBallTouchedGround;

@@ -47,7 +47,7 @@ public class TutorialGameplayController : GameplayController
     
     // GamePlay Script function
     //--------------------------------------------------------------------------------------
-    public override void InitPlayer(UnityEngine.GameObject _charModel, CharacterData _charData, GameplayController.PlayerType _playerType)
+    public override void InitPlayer(UnityEngine.GameObject _charModel, CharacterData _charData, PlayerType _playerType)
     {
         switch (_playerType) 
         {
@@ -251,7 +251,7 @@ public class TutorialGameplayController : GameplayController
         opponentAnimator.StopAnimation();
     }
 
-    public override void RoundOverAnim(GameplayController.PlayerType _winner)
+    public override void RoundOverAnim(PlayerType _winner)
     {
         if (_winner == PlayerType.PLAYER) 
         {
@@ -532,7 +532,7 @@ public class TutorialGameplayController : GameplayController
 
     // Custom Function
     //--------------------------------------------------------------------------------------
-    public override void CheckPlayerServe(GameplayController.PlayerType _type, bool _firstRound, int _score)
+    public override void CheckPlayerServe(PlayerType _type, bool _firstRound, int _score)
     {   
         currentStarter      = PlayerType.PLAYER;
     }

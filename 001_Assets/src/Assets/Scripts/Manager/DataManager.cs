@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using IFacebook;
 using PlayerTags;
-using PlayerTags.LeaderboardUtils;
+using RenmeNo.LeaderboardManager;
 
 public class DataManager : MonoBehaviour
 {

@@ -17,12 +17,12 @@ public class SelectionView : MonoBehaviour {
 	public Text stadiumName;
 
 	[Header("BUTTONS")]
-	public ScrollRectHandler player1SlideArea;
-	public ScrollRectHandler player2SlideArea;
-	public ScrollRectHandler stadiumSlideArea;
+	public PointerClickHandler player1SlideArea;
+	public PointerClickHandler player2SlideArea;
+	public PointerClickHandler stadiumSlideArea;
 	public Button pointsPrevious;
 	public Button pointsNext;
-	public ScrollRectHandler scoreSlideArea;
+	public PointerClickHandler scoreSlideArea;
 	public Button backButton;
 	public Button nextButton;
 	public Text txtBack;

@@ -33,8 +33,8 @@ public class MultiplayerLobbyView : MonoBehaviour {
     public Text countryName;
     public Text stadiumName;
 
-    public ScrollRectHandler touchAreaScore;
-    public ScrollRectHandler touchAreaStadium;
+    public PointerClickHandler touchAreaScore;
+    public PointerClickHandler touchAreaStadium;
     public GameObject stadiumPicture;
 
     public InputField roomNameInput;

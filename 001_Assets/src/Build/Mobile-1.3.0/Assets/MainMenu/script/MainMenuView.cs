@@ -4,7 +4,7 @@ using System;
 
 public class MainMenuView : MonoBehaviour
 {
-    public ScrollRectHandler scrollRectHandler;
+    public PointerClickHandler scrollRectHandler;
     public GameObject mainMenuScrollObject;
     public GameObject mainMenubar;
     public GameObject glowingObject;

@@ -116,7 +116,7 @@ public class InformationBoxView : MonoBehaviour {
 
 		txtGameTitle = GameObject.Find("TxtGameTitle").GetComponent<Text>();
 
-		if(DataManager.Instance.GetCurrentGameType() == GameType.SOLO){
+		if(DataManager.Instance.GetCurrentGameType() == GameType.SINGLE){
 			avatarController1 = GameObject.Find("PlayerAvatar1").GetComponent<PlayerAvatarController>();
 			
 			avatarController1.CreatePlayerAvatar(DataManager.Instance.GetCurrentGameMode() == GameMode.EXHIBITION ? false : true);
