@@ -37,14 +37,14 @@ namespace UnityEngine
         public AnimationClip clip;
         public float speed = 1f;
 
-        /// <summary>Setting the time jumps there: the events passed over are not fired.</summary>
+        /// <summary>Setting the time jumps there: the events passed over are not fired, those at the new time are.</summary>
         public float time
         {
             get { return timeValue; }
             set
             {
                 timeValue = value;
-                firedUpTo = value;
+                firedUpTo = value - 1e-4f;
             }
         }
 

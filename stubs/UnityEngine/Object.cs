@@ -253,6 +253,20 @@ namespace UnityEngine
                 Object copy;
                 return map.TryGetValue(asObject, out copy) ? copy : value;
             }
+            Delegate call = value as Delegate;
+            if (call != null)
+            {
+                // A listener set in the prefab on one of its own components calls the copy's component.
+                Delegate[] calls = call.GetInvocationList();
+                for (int i = 0; i < calls.Length; i++)
+                {
+                    Object target = calls[i].Target as Object;
+                    Object copy;
+                    if (!ReferenceEquals(target, null) && map.TryGetValue(target, out copy))
+                        calls[i] = Delegate.CreateDelegate(calls[i].GetType(), copy, calls[i].Method);
+                }
+                return Delegate.Combine(calls);
+            }
             Type type = value.GetType();
             if (type.IsArray)
             {
@@ -266,7 +280,7 @@ namespace UnityEngine
                 for (int i = 0; i < list.Count; i++) list[i] = RemapValue(list[i], map, depth + 1);
                 return list;
             }
-            if (type.IsClass && type.IsSerializable && !(value is string) && !(value is Delegate) && type.Assembly != typeof(object).Assembly)
+            if (type.IsClass && type.IsSerializable && !(value is string) && type.Assembly != typeof(object).Assembly)
             {
                 object copy = MemberwiseCopy(value);
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))

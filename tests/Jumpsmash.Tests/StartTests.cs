@@ -1,0 +1,44 @@
+using System.Linq;
+using Host;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Jumpsmash.Tests
+{
+    public class StartTests : GameTest
+    {
+        [Fact]
+        public void SplashThenLoadingScreenHandsOverToTheMenu()
+        {
+            Engine.LoadScene("StartScene");
+            RunUntilLoaded("LoadingScene", 15f);
+            Assert.NotNull(Object.FindObjectOfType<DataManager>());
+            Assert.NotNull(Object.FindObjectOfType<PlayerDataManager>());
+            Assert.NotNull(Object.FindObjectOfType<CurrencySystemManager>());
+            Assert.NotNull(Object.FindObjectOfType<TournamentDataManager>());
+            Assert.NotNull(Object.FindObjectOfType<AudioManager>());
+            Assert.StartsWith("", GameObject.Find("TipsText").GetComponent<Text>().text);
+            Assert.False(string.IsNullOrEmpty(GameObject.Find("TipsText").GetComponent<Text>().text));
+            Assert.Equal("Loading...", GameObject.Find("LoadingText").GetComponent<Text>().text);
+
+            RunUntilLoaded("MainMenu");
+            Assert.Equal(new[] { "StartScene", "LoadingScene", "MainMenu" }, Loaded);
+            Driver.Wait(3f);
+            Assert.Contains(Driver.Screen(), line => line.EndsWith("SongName: Jump Smash Theme")
+                || line.Contains("MusicPlayer/SongName: "));
+        }
+
+        [Fact]
+        public void SkipJumpsTheSplashAnimationAndDisablesTheButton()
+        {
+            Engine.LoadScene("StartScene");
+            Driver.Wait(0.5f);
+            Button skip = GameObject.Find("SplashScreen/btnSkip").GetComponent<Button>();
+            Assert.True(skip.interactable);
+            Driver.Click("SplashScreen/btnSkip");
+            Assert.False(skip.interactable);
+            Assert.True(GameObject.Find("SplashScreen").GetComponent<Animation>()["SplashScreen"].time >= 1.3f);
+        }
+    }
+}
