@@ -1,11 +1,18 @@
 // Stand-in for Unity's legacy Animation: named clips whose time runs on with game time while
-// they play, firing their AnimationEvents (SendMessage to the GameObject) as that time passes.
+// they play (once, or looping with WrapMode.Loop), firing their AnimationEvents (SendMessage to
+// the GameObject) as that time passes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
+    public enum WrapMode
+    {
+        Once = 1,
+        Loop = 2
+    }
+
     public class AnimationEvent
     {
         public float time;
@@ -36,6 +43,7 @@ namespace UnityEngine
 
         public AnimationClip clip;
         public float speed = 1f;
+        public WrapMode wrapMode = WrapMode.Once;
 
         /// <summary>Setting the time jumps there: the events passed over are not fired.</summary>
         public float time
@@ -55,21 +63,32 @@ namespace UnityEngine
             playing = true;
         }
 
-        // Moves the time on by a frame and fires the events it passes.
+        // Moves the time on by a frame and fires the events it passes; a looping state starts
+        // again from 0 at its end, others stop there.
         internal void Advance(float delta)
         {
-            float to = Math.Min(timeValue + delta * speed, clip.length);
-            foreach (AnimationEvent e in clip.events.ToList())
+            float to = timeValue + delta * speed;
+            while (true)
             {
-                if (e.time <= firedUpTo || e.time > to) continue;
-                if (!playing || owner.destroyed) return;
-                firedUpTo = e.time;
-                owner.Fire(e);
+                float end = Math.Min(to, clip.length);
+                foreach (AnimationEvent e in clip.events.ToList())
+                {
+                    if (e.time <= firedUpTo || e.time > end) continue;
+                    if (!playing || owner.destroyed) return;
+                    firedUpTo = e.time;
+                    Animation.Fire(owner.gameObject, e);
+                }
+                if (!playing) return;
+                if (to < clip.length || wrapMode != WrapMode.Loop || clip.length <= 0f)
+                {
+                    firedUpTo = end;
+                    timeValue = end;
+                    if (timeValue >= clip.length) playing = false;
+                    return;
+                }
+                to -= clip.length;
+                firedUpTo = -1f;
             }
-            if (!playing) return;
-            firedUpTo = to;
-            timeValue = to;
-            if (timeValue >= clip.length) playing = false;
         }
     }
 
@@ -129,9 +148,10 @@ namespace UnityEngine
             }
         }
 
-        internal void Fire(AnimationEvent e)
+        // Calls the event's function on the object's scripts (also used by Animator's states).
+        internal static void Fire(GameObject target, AnimationEvent e)
         {
-            foreach (MonoBehaviour b in gameObject.GetComponents<MonoBehaviour>())
+            foreach (MonoBehaviour b in target.GetComponents<MonoBehaviour>())
             {
                 System.Reflection.MethodInfo method = Messages.Find(b.GetType(), e.functionName);
                 if (method == null) continue;

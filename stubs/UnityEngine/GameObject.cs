@@ -327,5 +327,10 @@ namespace UnityEngine
         {
             get { return GetComponent<AudioSource>(); }
         }
+
+        public ParticleEmitter particleEmitter
+        {
+            get { return GetComponent<ParticleEmitter>(); }
+        }
     }
 }

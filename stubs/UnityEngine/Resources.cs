@@ -2,7 +2,9 @@
 // Engine.ResourcesRoot: a ScriptableObject is "path.json" (its "$type" names the class, its
 // other properties its serialized fields); a TextAsset is "path.xml", ".txt" or ".json";
 // a GameObject is the prefab the host registered for the path; art and media are blank
-// placeholders named after the path. Repeated loads return the same instances.
+// placeholders named after the path, whose fields a "path.json" beside them may set (an
+// AudioClip's {"length": 3.5}, a RuntimeAnimatorController's states). Repeated loads return
+// the same instances.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -83,6 +85,11 @@ namespace UnityEngine
             }
             Object blank = (Object)Activator.CreateInstance(type, true);
             blank.name = Path.GetFileName(path);
+            string data = FullPath(path) + ".json";
+            if (File.Exists(data))
+            {
+                using (JsonDocument document = JsonDocument.Parse(File.ReadAllText(data))) Serialization.Populate(blank, document.RootElement);
+            }
             return blank;
         }
 
@@ -90,16 +97,21 @@ namespace UnityEngine
         {
             using (JsonDocument document = JsonDocument.Parse(File.ReadAllText(file)))
             {
-                JsonElement root = document.RootElement;
-                Type type = wanted;
-                JsonElement typeName;
-                if (root.TryGetProperty("$type", out typeName)) type = FindType(typeName.GetString()) ?? wanted;
-                if (!wanted.IsAssignableFrom(type) || type.IsAbstract) return null;
-                ScriptableObject asset = (ScriptableObject)Activator.CreateInstance(type, true);
-                asset.name = Path.GetFileNameWithoutExtension(file);
-                Serialization.Populate(asset, root);
-                return asset;
+                return ReadScriptable(document.RootElement, wanted, Path.GetFileNameWithoutExtension(file));
             }
+        }
+
+        // A ScriptableObject of the "$type" the data names (else the wanted type); null when that is not a wanted one.
+        internal static ScriptableObject ReadScriptable(JsonElement root, Type wanted, string name)
+        {
+            Type type = wanted;
+            JsonElement typeName;
+            if (root.TryGetProperty("$type", out typeName)) type = FindType(typeName.GetString()) ?? wanted;
+            if (!wanted.IsAssignableFrom(type) || type.IsAbstract || !typeof(ScriptableObject).IsAssignableFrom(type)) return null;
+            ScriptableObject asset = (ScriptableObject)Activator.CreateInstance(type, true);
+            asset.name = name;
+            Serialization.Populate(asset, root);
+            return asset;
         }
 
         private static Type FindType(string name)

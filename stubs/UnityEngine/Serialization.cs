@@ -1,7 +1,10 @@
 // Part of the engine stand-in: reads the stand-in's JSON data files into objects the way
 // Unity's serializer fills them: public and [SerializeField] fields, lists, arrays, enums
 // (by name or number), nested [Serializable] classes and structs, and asset references
-// written as Resources paths.
+// written as Resources paths. An asset reference may also be an object: its "path" is the
+// Resources path and its other properties set the asset's fields, e.g. an AudioClip's length:
+//     "hitSound": {"path": "Audio/SFX/hit", "length": 0.8}
+// (a blank AudioClip is 1 s long otherwise; the loaded asset is shared, so the length sticks to it).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -48,7 +51,11 @@ namespace UnityEngine
             }
             if (typeof(Object).IsAssignableFrom(type))
             {
-                return Resources.Load(json.GetString(), type);
+                if (json.ValueKind != JsonValueKind.Object) return Resources.Load(json.GetString(), type);
+                JsonElement path;
+                Object asset = json.TryGetProperty("path", out path) ? Resources.Load(path.GetString(), type) : null;
+                if (asset != null) Populate(asset, json);
+                return asset;
             }
             if (type.IsArray)
             {

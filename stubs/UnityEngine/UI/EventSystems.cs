@@ -8,6 +8,8 @@ namespace UnityEngine.EventSystems
         public Vector2 delta;
         public Vector2 pressPosition;
         public GameObject pointerPress;
+        public float clickTime;
+        public bool dragging;
     }
 
     public interface IEventSystemHandler

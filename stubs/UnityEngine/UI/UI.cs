@@ -46,6 +46,10 @@ namespace UnityEngine.UI
     {
     }
 
+    public class GraphicRaycaster : Behaviour
+    {
+    }
+
     public class Selectable : Behaviour
     {
         public bool interactable = true;
