@@ -264,24 +264,22 @@ namespace UnityEngine
 
         // ---- Look-ups ----
 
+        // A name, or a path of names: "/a/b" starts at a root object, "a/b" at any object named a.
         public static GameObject Find(string name)
         {
-            if (name.Contains("/"))
-            {
-                string path = name.TrimStart('/');
-                string first = path.Split('/')[0];
-                string rest = path.Substring(first.Length).TrimStart('/');
-                foreach (GameObject go in Engine.LiveObjects())
-                {
-                    if (go.transform.parentTransform != null || go.name != first || !go.activeInHierarchy) continue;
-                    Transform found = rest.Length == 0 ? go.transform : go.transform.Find(rest);
-                    if (found != null && found.gameObject.activeInHierarchy) return found.gameObject;
-                }
-                return null;
-            }
+            bool rooted = name.StartsWith("/");
+            string[] path = name.Trim('/').Split('/');
             foreach (GameObject go in Engine.LiveObjects())
             {
-                if (go.name == name && go.activeInHierarchy) return go;
+                if (!go.activeInHierarchy || go.name != path[path.Length - 1]) continue;
+                Transform t = go.transform;
+                int i = path.Length - 2;
+                for (; i >= 0; i--)
+                {
+                    t = t.parentTransform;
+                    if (t == null || t.gameObject.name != path[i]) break;
+                }
+                if (i < 0 && (!rooted || t.parentTransform == null)) return go;
             }
             return null;
         }

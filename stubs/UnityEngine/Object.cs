@@ -280,7 +280,7 @@ namespace UnityEngine
                 for (int i = 0; i < list.Count; i++) list[i] = RemapValue(list[i], map, depth + 1);
                 return list;
             }
-            if (type.IsClass && type.IsSerializable && !(value is string) && type.Assembly != typeof(object).Assembly)
+            if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && !(value is string) && type.Assembly != typeof(object).Assembly)
             {
                 object copy = MemberwiseCopy(value);
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))

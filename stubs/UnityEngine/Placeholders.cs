@@ -16,7 +16,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true))) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true))) continue;
                     Type type = f.FieldType;
                     if (!typeof(Object).IsAssignableFrom(type) || type.Assembly != typeof(Object).Assembly) continue;
                     if (!Object.IsNull(f.GetValue(c) as Object)) continue;

@@ -30,7 +30,7 @@ namespace UnityEngine
 
         private static bool IsSerialized(FieldInfo f)
         {
-            if (f.IsNotSerialized || f.IsInitOnly) return false;
+            if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly) return false;
             return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
         }
 

@@ -13,20 +13,21 @@ namespace Jumpsmash.Tests
         {
             Engine.LoadScene("StartScene");
             RunUntilLoaded("LoadingScene", 15f);
+            Driver.Frames(1);
             Assert.NotNull(Object.FindObjectOfType<DataManager>());
             Assert.NotNull(Object.FindObjectOfType<PlayerDataManager>());
             Assert.NotNull(Object.FindObjectOfType<CurrencySystemManager>());
             Assert.NotNull(Object.FindObjectOfType<TournamentDataManager>());
             Assert.NotNull(Object.FindObjectOfType<AudioManager>());
-            Assert.StartsWith("", GameObject.Find("TipsText").GetComponent<Text>().text);
             Assert.False(string.IsNullOrEmpty(GameObject.Find("TipsText").GetComponent<Text>().text));
             Assert.Equal("Loading...", GameObject.Find("LoadingText").GetComponent<Text>().text);
+            Driver.Wait(2.7f);
+            Assert.Equal(70.74f, GameObject.Find("LoadingBar").transform.position.x, 3);
 
             RunUntilLoaded("MainMenu");
             Assert.Equal(new[] { "StartScene", "LoadingScene", "MainMenu" }, Loaded);
             Driver.Wait(3f);
-            Assert.Contains(Driver.Screen(), line => line.EndsWith("SongName: Jump Smash Theme")
-                || line.Contains("MusicPlayer/SongName: "));
+            Assert.Contains(Driver.Screen(), line => line.StartsWith("MusicPlayerMain/MusicPlayerUI/MusicPlayer/SongName: "));
         }
 
         [Fact]
