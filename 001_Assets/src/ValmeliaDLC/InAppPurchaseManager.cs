@@ -252,7 +252,7 @@ public class InAppPurchaseManager : MonoBehaviour
 		AlertMessageController.Instance.InstantiateMessageBox(AlertMessageController.MESSAGE_TYPE.DIALOG, LanguageManager.Instance.GetText("purchase_processing_description"),
 		                                                      string.Empty,
 		                                                      string.Empty, 
-		                                                      AlertMessageController.Instance.DestroyMessageBox);		
+		                                                      () => AlertMessageController.Instance.DestroyMessageBox());		
 	}
 	protected void OnPurchasingSuccessfulDialogueBox()
 	{
@@ -299,7 +299,7 @@ public class InAppPurchaseManager : MonoBehaviour
 			                                                    LanguageManager.Instance.GetText("requesting_description"),
 			                                                    string.Empty,
 			                                                    string.Empty, 
-			                                                    AlertMessageController.Instance.DestroyMessageBox);
+			                                                    () => AlertMessageController.Instance.DestroyMessageBox());
 
 		
 		IAPManager.Instance.GetIAPProductList(IAPType.All,
@@ -313,7 +313,7 @@ public class InAppPurchaseManager : MonoBehaviour
 			                                                    LanguageManager.Instance.GetText("requesting_description"),
 			                                                    string.Empty,
 			                                                    string.Empty, 
-			                                                    AlertMessageController.Instance.DestroyMessageBox);
+			                                                    () => AlertMessageController.Instance.DestroyMessageBox());
 
 		
 		IAPManager.Instance.GetIAPProductList(_type,

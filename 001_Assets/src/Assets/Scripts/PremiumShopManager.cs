@@ -146,7 +146,7 @@ public class PremiumShopManager : MonoBehaviour
     {
         AlertMessageController.Instance.InstantiateMessageBox(
             AlertMessageController.MESSAGE_TYPE.DIALOG,
-            LanguageManager.Instance.GetText("requesting_description"));
+            LanguageManager.Instance.GetText("requesting_description"), string.Empty, string.Empty);
         IAPManager.Instance.GetIAPProductList(_type, RequestProductComplete, RequestProductFailed);
     }
 
@@ -232,7 +232,7 @@ public class PremiumShopManager : MonoBehaviour
             isPurchasing = true;
             AlertMessageController.Instance.InstantiateMessageBox(
                 AlertMessageController.MESSAGE_TYPE.DIALOG,
-                LanguageManager.Instance.GetText("purchase_processing_description")
+                LanguageManager.Instance.GetText("purchase_processing_description"), string.Empty, string.Empty
             );
             IAPManager.Instance.PurchaseProduct("jumpsmash15.characterall", OnPurchaseAllCharacterSuccessful, OnPurchaseFailed);
         }
@@ -264,7 +264,7 @@ public class PremiumShopManager : MonoBehaviour
             selectedCharacterId = _id;
             AlertMessageController.Instance.InstantiateMessageBox(
                 AlertMessageController.MESSAGE_TYPE.DIALOG,
-                LanguageManager.Instance.GetText("purchase_processing_description")
+                LanguageManager.Instance.GetText("purchase_processing_description"), string.Empty, string.Empty
             );
             IAPManager.Instance.PurchaseProduct(_productId, OnPurchaseCharacterSuccessful, OnPurchaseFailed);
         }
@@ -296,7 +296,7 @@ public class PremiumShopManager : MonoBehaviour
             selectedEqId = _id;
             AlertMessageController.Instance.InstantiateMessageBox(
                 AlertMessageController.MESSAGE_TYPE.DIALOG,
-                LanguageManager.Instance.GetText("purchase_processing_description")
+                LanguageManager.Instance.GetText("purchase_processing_description"), string.Empty, string.Empty
             );
             IAPManager.Instance.PurchaseProduct(_productId, OnPurchaseEQSuccessful, OnPurchaseFailed);
         }

@@ -410,7 +410,7 @@ public class CurrencySystemManager : MonoBehaviour
                 }
                 if (isTweening)
                 {
-                    int tempJSCoint = playerDataManager.JSCoin + value;
+                    int tempJSCoint = playerDataManager.JSCoin - value;
                     playerDataManager.JSCoin = tempJSCoint;
                     
                     LeanTween.value(this.gameObject, ChangeCoin, jSCoin, tempJSCoint, 0.3f);
@@ -419,7 +419,7 @@ public class CurrencySystemManager : MonoBehaviour
                 {
                     if(value >= 0)
                     {
-                        jSCoin += value;
+                        jSCoin -= value;
                     }
                     playerDataManager.JSCoin = jSCoin;
                 }
@@ -457,7 +457,7 @@ public class CurrencySystemManager : MonoBehaviour
                 }
                 if (isTweening)
                 {
-                    int tempJSGold = playerDataManager.JSGold + value;
+                    int tempJSGold = playerDataManager.JSGold - value;
                     playerDataManager.JSGold = tempJSGold;
 
                     LeanTween.value(this.gameObject, ChangeGold, jSGold, playerDataManager.JSGold, 0.3f);
@@ -466,7 +466,7 @@ public class CurrencySystemManager : MonoBehaviour
                 {
                     if(value >= 0)
                     {
-                        jSGold += value;
+                        jSGold -= value;
                     }
                     playerDataManager.JSGold = jSGold;
                 }

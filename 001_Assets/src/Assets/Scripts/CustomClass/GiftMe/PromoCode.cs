@@ -11,7 +11,8 @@ public class PromoCode
 	public List<PromoCodeItem> itemIDList = new List<PromoCodeItem>();
 }
 
-// One gift of a code: an equipment id, or an amount of "Coin" or "Gold".
+// One gift of a code: type "Equipment" with an equipment id, or "Coin" / "Gold" with the id of
+// an amount (GiftMeManager.GetItems: coin 1 = 100; gold 501 = 20, 502 = 50, 503 = 100, 504 = 500).
 public class PromoCodeItem
 {
 	[XmlAttribute]
@@ -19,4 +20,11 @@ public class PromoCodeItem
 
 	[XmlAttribute]
 	public string id;
+}
+
+// The root of XML/PromoCodes.
+public class PromoCodesContainer
+{
+	[XmlArrayItem("PromoCode")]
+	public List<PromoCode> promoCodeList = new List<PromoCode>();
 }
