@@ -70,7 +70,7 @@ namespace Host
             else
             {
                 Vector3 at = ScreenPoint(go);
-                PointerEventData data = new PointerEventData { position = at, pressPosition = at, pointerPress = go };
+                PointerEventData data = new PointerEventData { position = at, pressPosition = at, pointerPress = go, clickTime = Time.unscaledTime };
                 Input.SetMouse(at, true);
                 foreach (IPointerDownHandler h in go.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
                 Input.SetMouse(at, false);
@@ -93,6 +93,7 @@ namespace Host
             Frames(1);
             data.position = to;
             data.delta = new Vector2(dx, dy);
+            data.dragging = true;
             Input.SetMouse(to, true);
             foreach (IDragHandler h in go.GetComponents<IDragHandler>()) h.OnDrag(data);
             Frames(1);
@@ -148,6 +149,13 @@ namespace Host
                 Frames(1);
             }
             Input.SetTouches();
+        }
+
+        // The next OnGUI button with this label is pressed.
+        public static void Gui(string label)
+        {
+            GUI.Press(label);
+            Frames(1);
         }
 
         public static string PathOf(Transform t)

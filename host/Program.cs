@@ -63,6 +63,7 @@ namespace Host
                     float[] n = words.Skip(1).Select(Number).ToArray();
                     Driver.Swipe(Enumerable.Range(0, n.Length / 2).Select(i => new Vector2(n[i * 2], n[i * 2 + 1])).ToArray());
                     break;
+                case "gui": Driver.Gui(rest); break;
                 case "screen": foreach (string s in Driver.Screen()) Console.WriteLine(s); break;
                 default: Console.WriteLine("! unknown command: " + words[0]); break;
             }
