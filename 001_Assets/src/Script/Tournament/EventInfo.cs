@@ -7,6 +7,11 @@ public class EventInfo
 	public TournamentType type;
 	public Country country;
 
+	// For the data loader, which fills the fields itself.
+	public EventInfo()
+	{
+	}
+
 	public EventInfo(TournamentType _type)
 	{
 		type = _type;

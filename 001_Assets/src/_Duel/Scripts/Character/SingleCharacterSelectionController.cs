@@ -113,7 +113,7 @@ public class SingleCharacterSelectionController : MonoBehaviour, ISelection
 
 	public bool OnCheckDataAvailability()
 	{
-		return characterList [selectedInt].IsUnlocked ? true : false;
+		return unlockedCharacterList [selectedInt].IsUnlocked ? true : false;
 	}
 
 	public void Init()
@@ -184,7 +184,7 @@ public class SingleCharacterSelectionController : MonoBehaviour, ISelection
 		uiAudio.OnButtonClicked ();
 
 		if (!_comfirm)
-			_id = characterList [lastPick].ID;
+			_id = unlockedCharacterList [lastPick].ID;
 
 		for(int i=0; i < unlockedCharacterList.Count;++i)
 		{
@@ -233,7 +233,7 @@ public class SingleCharacterSelectionController : MonoBehaviour, ISelection
 
 	public CharacterData GetCurrentSelectedData()
 	{
-		return characterList [selectedInt];
+		return unlockedCharacterList [selectedInt];
 	}
 
 	public int OnSelectNext(int _selected, int _max, int _sign = 1)

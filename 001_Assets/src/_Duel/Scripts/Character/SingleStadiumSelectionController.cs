@@ -110,7 +110,7 @@ public class StadiumSelectionController : MonoBehaviour, ISelection
 
 	public bool OnCheckDataAvailability()
 	{
-		return stadiumList [selectedInt].IsUnlocked ? true : false;
+		return unlockedStadiumList [selectedInt].IsUnlocked ? true : false;
 	}
 
 	public void Init()
@@ -170,7 +170,7 @@ public class StadiumSelectionController : MonoBehaviour, ISelection
 	{
 		uiAudio.OnButtonClicked ();
 		if (!_comfirm)
-			_id = stadiumList [lastPick].StadiumID;
+			_id = unlockedStadiumList [lastPick].StadiumID;
 
 		for(int i=0; i < unlockedStadiumList.Count;++i)
 		{

@@ -4,6 +4,7 @@ using UnityEngine.SceneManagement;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using PlayerTags;
+using IFacebook;
 
 public class PlayerTagsUIHandler : MonoBehaviour 
 {

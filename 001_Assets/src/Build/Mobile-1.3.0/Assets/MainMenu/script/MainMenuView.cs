@@ -185,7 +185,7 @@ public class MainMenuView : MonoBehaviour
         }
     }
 
-    public void ActiveTopBanner(bool _control, float _delay)
+    public void ActiveTopBanner(bool _control, float _delay = 0f)
     {
         CurrencySystemController.Instance.CurrencySystemManager().ActivateTopBanner(_control, _delay);
     }

@@ -477,7 +477,7 @@ public class TournamentModel : MonoBehaviour
 	
 	private void StartTournament()
 	{
-		SceneManager.GetInstance().LoadLevel(SceneState.MATCH, true);
+		SceneManager.GetInstance().LoadLevel(3, true);
 	}
 
 	private void BackBtnStateCompetitor()
@@ -517,11 +517,11 @@ public class TournamentModel : MonoBehaviour
 		if(TournamentDataManager.GetInstance().GetIsUnlocking() && TournamentDataManager.GetInstance().CheckIsShowDown())
 		{
 			TournamentDataManager.GetInstance().SetStoryState(StoryState.PREMATCH);
-			SceneManager.GetInstance().LoadLevel_Fast(SceneState.STORY, true);
+			SceneManager.GetInstance().LoadLevel_Fast(12, true);
 		}
 		else
 		{
-			SceneManager.GetInstance().LoadLevel(SceneState.MATCH, true);
+			SceneManager.GetInstance().LoadLevel(3, true);
 		}
 	}
 

@@ -123,7 +123,7 @@ public class TournamentEventController : MonoBehaviour
 		{
 			TournamentDataManager.GetInstance().SetFinishGame(true);
 			CurrencySystemController.Instance.CurrencySystemManager().ActivateTopBanner(false, 0f);
-			SceneManager.GetInstance().LoadLevel(Scene.JackpotGame);
+			SceneManager.GetInstance().LoadLevel((int)Scene.JackpotGame);
 		}
 	}
 
