@@ -4,7 +4,8 @@ using UnityEngine.UI;
 
 namespace Host.Scenes
 {
-    public static class MainMenu
+    // The menu's parts are built by the methods of this partial class, one file per part (MainMenu.<Part>.cs).
+    public static partial class MainMenu
     {
         [Scene("MainMenu")]
         public static void Build()
