@@ -5,6 +5,7 @@ using UnityEngine;
 public class Vignetting : MonoBehaviour
 {
     public float blur;
+    public float intensity;
 }
 
 public class BlurEffect : MonoBehaviour

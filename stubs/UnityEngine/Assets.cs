@@ -11,10 +11,28 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
+        public readonly int width;
+        public readonly int height;
+
+        public Texture2D()
+        {
+        }
+
+        public Texture2D(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+        }
     }
 
     public class Sprite : Object
     {
+        public Texture2D texture;
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        {
+            return new Sprite { texture = texture, name = texture.name };
+        }
     }
 
     public class Shader : Object
@@ -87,6 +105,8 @@ namespace UnityEngine
 
     public class LightmapData
     {
+        public Texture2D lightmapFar;
+        public Texture2D lightmapNear;
     }
 
     public static class LightmapSettings
