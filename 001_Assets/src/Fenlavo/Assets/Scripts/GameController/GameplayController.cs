@@ -520,7 +520,7 @@ public abstract class GameplayController : MonoBehaviour
 		isServing = false;
 		OnServeComplete();
 		OnBallHit();
-		audienceHandler.AudienceAudioFadeOut(1.1f);
+		audienceHandler.AudienceAudioFadeOut(1.1f, ChannelType.ENVIRONMENT_BG);
 	}
 
 	public void OnTouchGround() {
