@@ -21,7 +21,9 @@ namespace Host
             }
             Driver.Setup(data);
             Engine.SceneLoaded += name => Console.WriteLine("[scene] " + name);
-            Engine.LoadScene("StartScene");
+            // JUMPSMASH_FIRST_SCENE: another build's first scene, e.g. AssetBundleScene (the master build).
+            string first = Environment.GetEnvironmentVariable("JUMPSMASH_FIRST_SCENE");
+            Engine.LoadScene(string.IsNullOrEmpty(first) ? "StartScene" : first);
 
             string line;
             while ((line = Console.ReadLine()) != null)

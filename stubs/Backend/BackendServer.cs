@@ -1,6 +1,7 @@
 // Stand-in for the game's web service: keeps accounts, sessions, saved columns and
 // scores in memory and answers each mode of GenericAPI.ashx with string-valued JSON.
-// Requests arrive through the proxy setting (absolute URLs) or directly (paths).
+// Requests arrive through the proxy setting (absolute URLs) or directly (paths). Any other
+// path is a plain GET of a file under the folder in Files (the asset-bundle server); 404 otherwise.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,6 +33,9 @@ namespace Backend
         private TcpListener listener;
 
         public int Port { get; private set; }
+
+        /// <summary>The folder whose files are served by path; null serves none.</summary>
+        public string Files { get; set; }
 
         public void Start(int port)
         {
@@ -86,6 +90,12 @@ namespace Backend
                         body = Answer(ParseQuery(target));
                     else
                     {
+                        byte[] file = ReadFile(Uri.UnescapeDataString(path));
+                        if (file != null)
+                        {
+                            Write(stream, 200, "application/octet-stream", file);
+                            return;
+                        }
                         status = 404;
                         body = "not found";
                     }
@@ -93,6 +103,16 @@ namespace Backend
                 }
                 catch (IOException) { }
             }
+        }
+
+        private byte[] ReadFile(string path)
+        {
+            string root = Files;
+            if (string.IsNullOrEmpty(root)) return null;
+            root = Path.GetFullPath(root);
+            string full = Path.GetFullPath(Path.Combine(root, path.TrimStart('/')));
+            if (!full.StartsWith(root.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar) || !File.Exists(full)) return null;
+            return File.ReadAllBytes(full);
         }
 
         private static void Write(Stream stream, int status, string type, byte[] body)

@@ -1,7 +1,9 @@
 // Stand-in for Unity's WWW, Caching, AssetBundle and Ping. WWW does real HTTP through
 // HttpClient (which honours the standard http_proxy/https_proxy settings) on a background
 // thread; what it gets is reported on a frame (isDone turns true during Engine.Step), so a
-// coroutine can yield it. LoadFromCacheOrDownload keeps each (url, version) in a cache folder
+// coroutine can yield it; while one is in flight a frame waits for it up to the frame's own
+// length of real time, so game time (and the game's own time-outs) never runs ahead of the
+// network. LoadFromCacheOrDownload keeps each (url, version) in a cache folder
 // under Engine.DataPath ("WWWCache"); the crc is not checked. An asset bundle is the stand-in's
 // own plain format: a JSON object whose properties are the named assets, e.g.
 //     {"ListOfObjectsName.asset": {"$type": "StringHolder", "contentName": ["Court"]},
@@ -107,7 +109,7 @@ namespace UnityEngine
                 Dispose();
                 return;
             }
-            if (!download.IsCompleted)
+            if (!SpinWait.SpinUntil(() => download.IsCompleted, (int)(Engine.FrameTime * 1000f) + 1))
             {
                 Pending.Keep(Poll);
                 return;

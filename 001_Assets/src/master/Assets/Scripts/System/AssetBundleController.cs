@@ -61,7 +61,7 @@ public class AssetBundleController : MonoBehaviour {
 		Debug.Log ("Error Message");
 
 		AlertMessageController.Instance.InstantiateMessageBox(AlertMessageController.MESSAGE_TYPE.ALERT, "Could not connect to server. Please press OK to retry.", "OK", string.Empty, DownloadAssetBundle, null,
-															  isModal:true);
+															  true);
 
 		loadingBar.transform.position = new Vector3 (loadingBarInitialX, loadingBar.transform.position.y, loadingBar.transform.position.z);
 		loadingText.text = "Downloading..0%";

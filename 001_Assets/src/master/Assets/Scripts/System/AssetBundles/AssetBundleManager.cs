@@ -102,7 +102,7 @@ public static class AssetBundleManager {
 
 				int fileCount = GetAssetBundleUrlListCount ();
 
-				if (progressScaleFlag) {
+				if (progressScaleFlag && fileCount > 0) {
 					GetDownloadProgressScale (_progressType);
 					progressScaleFlag = false;
 				}
@@ -525,7 +525,7 @@ public static class AssetBundleManager {
 			using (XmlReader reader = XmlReader.Create (_url, settings)) {
 				xmlDoc.Load (reader);
 			}
-		} catch (System.SystemException) {
+		} catch (System.Exception) {
 			Debug.Log ("XML Error: Fail to download");
 			xmlDownloadFlag = false;
 
