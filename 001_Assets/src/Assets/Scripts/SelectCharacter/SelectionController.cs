@@ -5,26 +5,24 @@ using UnityEngine.UI;
 
 // The exhibition selection screen's coordinator, on the screen's root beside SelectionView: it creates the
 // steps as its children (game type, then the player's and the AI's characters, the stadium and the winning
-// score), wires them to the view and, on Start, checks and saves every step and loads the match.
+// score), wires them to the view and, on Next, checks and saves every step and loads the match; Back returns
+// to the menu. A tap on a choice opens its grid (Next keeps the pick, Back reverts it).
 public class SelectionController : MonoBehaviour
 {
 	const int SINGLE_MATCH_SCENE = 3;
 	const int DOUBLE_MATCH_SCENE = 4;
 
 	SelectionView view;
-	UIController uiController;
 	GameTypeSelectionController gameTypeSelection;
 	List<ISelection> steps = new List<ISelection>();
 
-	// The choice grid open (0 none, 1 player, 2 opponent, 3 stadium) and what OK / Back do to its pick.
+	// The choice grid open (0 none, 1 player, 2 opponent, 3 stadium) and how Back reverts its pick.
 	int bigBox;
-	Action[] confirmPick = new Action[4];
-	Action[] cancelPick = new Action[4];
+	Action[] revertPick = new Action[4];
 
 	void Start()
 	{
 		view = GetComponent<SelectionView>();
-		uiController = GameObject.Find("UIController").GetComponent<UIController>();
 
 		// The menu chose the game type; else the game type step asks for it.
 		gameTypeSelection = AddStep<GameTypeSelectionController>("GameTypeSelection");
@@ -39,7 +37,6 @@ public class SelectionController : MonoBehaviour
 
 	void OnGameTypeSelected()
 	{
-		gameTypeSelection.OnSubmitGameType -= OnGameTypeSelected;
 		gameTypeSelection.enabled = false;
 
 		if (DataManager.Instance.GetCurrentGameType() == GameType.DOUBLE)
@@ -115,12 +112,19 @@ public class SelectionController : MonoBehaviour
 		return selection;
 	}
 
-	// A tap on a choice (no swipe) opens its grid of boxes.
-	void AddBigBox(int _box, PointerClickHandler _slideArea, Action _confirm, Action _cancel)
+	// A tap on a choice (no swipe) keeps its pick, for Back to revert to, and opens its grid of boxes.
+	void AddBigBox(int _box, PointerClickHandler _slideArea, Action _save, Action _revert)
 	{
-		confirmPick[_box] = _confirm;
-		cancelPick[_box] = _cancel;
-		_slideArea.OnPointerUpCallback += () => OpenBigBox(_box);
+		revertPick[_box] = _revert;
+		_slideArea.OnPointerUpCallback += () =>
+		{
+			if (!view.OnEnableInput || bigBox != 0)
+				return;
+
+			_save();
+			bigBox = _box;
+			ShowBigBox(true);
+		};
 	}
 
 	// Boxes are named "<id>_...": a character or stadium id, or a doubles country's place (from 1).
@@ -136,21 +140,10 @@ public class SelectionController : MonoBehaviour
 		view.UpdateStatBar(_player, 3, _accuracy);
 	}
 
-	void OpenBigBox(int _box)
+	void CloseBigBox(bool _revert)
 	{
-		if (!view.OnEnableInput || bigBox != 0)
-			return;
-
-		bigBox = _box;
-		ShowBigBox(true);
-	}
-
-	void CloseBigBox(bool _confirm)
-	{
-		if (_confirm)
-			confirmPick[bigBox]();
-		else
-			cancelPick[bigBox]();
+		if (_revert)
+			revertPick[bigBox]();
 
 		ShowBigBox(false);
 		bigBox = 0;
@@ -163,7 +156,7 @@ public class SelectionController : MonoBehaviour
 
 		if (bigBox != 0)
 		{
-			CloseBigBox(true);
+			CloseBigBox(false);
 			return;
 		}
 
@@ -188,7 +181,7 @@ public class SelectionController : MonoBehaviour
 
 		if (bigBox != 0)
 		{
-			CloseBigBox(false);
+			CloseBigBox(true);
 			return;
 		}
 
@@ -196,27 +189,16 @@ public class SelectionController : MonoBehaviour
 		ShowSelection(false);
 	}
 
-	// The view's transitions end through the tweens' callbacks; with nothing tweening they end at once.
+	// The view's transitions end through the tweens' callbacks (UIController's OnCompleteTransition).
 	void ShowSelection(bool _control)
 	{
 		view.OnEnableInput = false;
 		view.ActiveSelection(_control);
-
-		if (uiController.CheckTotalTweening() == 0)
-			view.OnSelectionComplete();
 	}
 
 	void ShowBigBox(bool _control)
 	{
 		view.OnEnableInput = false;
 		view.OnActiveBigBox(_control, bigBox);
-
-		if (uiController.CheckTotalTweening() == 0)
-		{
-			view.OnBigBoxComplete();
-
-			if (uiController.CheckTotalTweening() == 0)
-				view.OnSelectionComplete();
-		}
 	}
 }

@@ -167,7 +167,7 @@ public class DoubleCharacterSelectionController : MonoBehaviour, ISelection
 
         countryList = new List<Country>(countryArray);
 
-        countryList.Remove(Country.NONE);
+        countryList.RemoveAll(c => !characterList.Exists(ch => ch.Country == c));
 
         unlockedCountryList = new List<Country>();
 
