@@ -167,7 +167,7 @@ public class DoubleCharacterSelectionController : MonoBehaviour, ISelection
 
         countryList = new List<Country>(countryArray);
 
-        countryList.RemoveAll(c => !characterList.Exists(ch => ch.Country == c));
+        countryList.Remove(Country.NONE);
 
         unlockedCountryList = new List<Country>();
 
