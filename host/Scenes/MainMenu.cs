@@ -14,6 +14,7 @@ namespace Host.Scenes
             camera.gameObject.tag = "UICamera";
             Host.Build.Object("UIAudio").AddComponent<UIAudio>();
             MusicPlayer();
+            Shop();
         }
 
         // The "now playing" overlay; MusicPlayerManager keeps it across scenes.

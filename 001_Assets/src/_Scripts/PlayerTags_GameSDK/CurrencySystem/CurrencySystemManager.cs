@@ -85,6 +85,7 @@ public class CurrencySystemManager : MonoBehaviour
         playerDataManager = PlayerDataManager.Instance;
         currencyView = GameObject.Find("TopBanner").GetComponent<CurrencySystemView>();
         currencyView.InitCurrencyView();
+        currencyView.InitBuyEnergyBtn(); currencyView.InitBuyJSGoldBtn();
         InitEnergyGoldsAndCoins();
         BtnAction += AlertMessageController.Instance.OnNoBtnClickDestroy;
 
