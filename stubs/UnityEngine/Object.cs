@@ -283,6 +283,7 @@ namespace UnityEngine
             if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && !(value is string) && type.Assembly != typeof(object).Assembly)
             {
                 object copy = MemberwiseCopy(value);
+                // Base classes' private fields too (a Button's onClick keeps its listeners in UnityEvent).
                 for (Type t = type; t != typeof(object); t = t.BaseType)
                 {
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
