@@ -15,6 +15,7 @@ namespace Host.Scenes
             Host.Build.Object("UIAudio").AddComponent<UIAudio>();
             MusicPlayer();
             PlayerTags();
+            Shop();
         }
 
         // The "now playing" overlay; MusicPlayerManager keeps it across scenes.
