@@ -652,6 +652,7 @@ public class TournamentModel : MonoBehaviour
 		{
 			if(CurrencySystemController.Instance.CurrencySystemManager().RemoveJSCoin(selectedEvent.GetInfo().GetCost(), LanguageManager.Instance.GetText("good_luck"), true, true))
 			{
+				CurrencySystemController.Instance.CurrencySystemManager().BtnAction -= TournamentDeselected;
 				CurrencySystemController.Instance.CurrencySystemManager().BtnAction -= TournamentSelectedCallback;
 				CurrencySystemController.Instance.CurrencySystemManager().BtnAction += TournamentSelectedCallback;
 			}

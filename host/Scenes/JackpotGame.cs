@@ -1,0 +1,17 @@
+// Scene data of the jackpot game (scene 15), which the tournament opens when the player reaches
+// world rank 1: the game has no scripts of it, so the scene holds only its camera and canvas.
+using UnityEngine;
+
+namespace Host.Scenes
+{
+    public static class JackpotGame
+    {
+        [Scene("JackpotGame")]
+        public static void Build()
+        {
+            Camera camera = Host.Build.Object("UICamera").AddComponent<Camera>();
+            camera.gameObject.tag = "UICamera";
+            Host.Build.Canvas("JackpotCanvas");
+        }
+    }
+}
