@@ -282,10 +282,14 @@ namespace UnityEngine
             }
             if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && !(value is string) && type.Assembly != typeof(object).Assembly)
             {
+                // Each copy gets its own values, the base classes' too (a Button's onClick keeps its listeners in UnityEvent).
                 object copy = MemberwiseCopy(value);
-                foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
                 {
-                    f.SetValue(copy, RemapValue(f.GetValue(copy), map, depth + 1));
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        f.SetValue(copy, RemapValue(f.GetValue(copy), map, depth + 1));
+                    }
                 }
                 return copy;
             }

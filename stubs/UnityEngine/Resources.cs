@@ -4,7 +4,7 @@
 // a GameObject is the prefab the host registered for the path; art and media are blank
 // placeholders named after the path, whose fields a "path.json" beside them may set (an
 // AudioClip's {"length": 3.5}, a RuntimeAnimatorController's states). Repeated loads return
-// the same instances.
+// the same instances. LoadAll reads a folder's assets, or the one asset a path names.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -137,7 +137,12 @@ namespace UnityEngine
         public static Object[] LoadAll(string path, Type type)
         {
             string folder = FullPath(path);
-            if (!Directory.Exists(folder)) return new Object[0];
+            if (!Directory.Exists(folder))
+            {
+                // A path naming one asset (a sliced texture's sprites): that asset, if there is one.
+                Object one = Load(path, type);
+                return one == null ? new Object[0] : new[] { one };
+            }
             List<Object> all = new List<Object>();
             foreach (string file in Directory.GetFiles(folder, "*.json").OrderBy(f => f, StringComparer.Ordinal))
             {

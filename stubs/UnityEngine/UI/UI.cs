@@ -82,7 +82,26 @@ namespace UnityEngine.UI
             EmailAddress = 5
         }
 
-        public string text = "";
+        [Serializable]
+        public class OnChangeEvent : UnityEvent<string>
+        {
+        }
+
+        private string value = "";
         public CharacterValidation characterValidation;
+        // The Text that shows the field's text, and the listeners of its changes (the scene wires them).
+        public Text textComponent;
+        public OnChangeEvent onValueChange = new OnChangeEvent();
+
+        public string text
+        {
+            get { return value; }
+            set
+            {
+                this.value = value ?? "";
+                if (textComponent != null) textComponent.text = this.value;
+                onValueChange.Invoke(this.value);
+            }
+        }
     }
 }

@@ -91,6 +91,7 @@ public class TrainingManager : MonoBehaviour
 		trainType = PlayerDataManager.Instance.TrainingType;
 		remainTrainingTime = PlayerDataManager.Instance.RemainingTrainingTime;
 		totalTrainingTime = PlayerDataManager.Instance.TotalTrainingTime;
+		startTime = Time.time;
 
 		UpdateTrainingWheelHeader();
 	}
@@ -495,7 +496,7 @@ public class TrainingManager : MonoBehaviour
 		switch(type)
 		{
 		case 1:
-			if(!CurrencySystemController.Instance.CurrencySystemManager().MinusEnergy(trainingEnergyCost))
+			if(PlayerDataManager.Instance.Energy >= trainingEnergyCost && !CurrencySystemController.Instance.CurrencySystemManager().RemoveJSGold(trainingGoldCost, string.Empty, false, true))
 			{
 				EnableTrainButtons(true);
 				
@@ -503,7 +504,7 @@ public class TrainingManager : MonoBehaviour
 				return;
 			}
 
-			if(!CurrencySystemController.Instance.CurrencySystemManager().RemoveJSGold(trainingGoldCost, string.Empty, false, true))
+			if(!CurrencySystemController.Instance.CurrencySystemManager().MinusEnergy(trainingEnergyCost))
 			{
 				EnableTrainButtons(true);
 

@@ -692,11 +692,12 @@ public class GameShopManager : MonoBehaviour {
 
     public void OnEquipButtonClick() {
 
+        EquipmentDetail previous = eqFullList.Find(x => x.id == currentEquippedList[currentSelectedTab - 1].ToString());
         currentEquippedList[currentSelectedTab - 1] = int.Parse(currentList[currentSelectedItem].id);
         PlayerDataManager.Instance.UpdatePlayerEquipment(currentSelectedTab, currentEquippedList[currentSelectedTab - 1]);
-        PlayerDataManager.Instance.UpdatePlayerEquipmentStat(1, int.Parse(currentList[currentSelectedItem].offense));
-        PlayerDataManager.Instance.UpdatePlayerEquipmentStat(2, int.Parse(currentList[currentSelectedItem].defense));
-        PlayerDataManager.Instance.UpdatePlayerEquipmentStat(3, int.Parse(currentList[currentSelectedItem].accuracy));
+        PlayerDataManager.Instance.UpdatePlayerEquipmentStat(1, int.Parse(currentList[currentSelectedItem].offense) - int.Parse(previous.offense));
+        PlayerDataManager.Instance.UpdatePlayerEquipmentStat(2, int.Parse(currentList[currentSelectedItem].defense) - int.Parse(previous.defense));
+        PlayerDataManager.Instance.UpdatePlayerEquipmentStat(3, int.Parse(currentList[currentSelectedItem].accuracy) - int.Parse(previous.accuracy));
 
         UpdateDisplay();
 

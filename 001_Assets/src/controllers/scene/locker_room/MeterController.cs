@@ -2,7 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 
-// Animates a stat bar (and its number) to a value between min and max; the bar's fill is value / max.
+// Animates a stat bar (and its number) to a value of at most max; the bar's fill is value / max. The callers'
+// min (0, 1, or 100 for the overall stat's bars) is no floor of the value shown.
 public static class MeterController
 {
 	private const float duration = 0.5f;
@@ -32,7 +33,7 @@ public static class MeterController
 	private static IEnumerator Animate(Image _image, Text _text, float _from, int _to, int _min, int _max)
 	{
 		int run = generation;
-		float target = System.Math.Max(_min, System.Math.Min(_to, _max));
+		float target = System.Math.Max(0, System.Math.Min(_to, _max));
 		float t = 0f;
 		while (t < 1f)
 		{
