@@ -1,5 +1,5 @@
 // The program that plays Unity's part for Jumpsmash: it loads the splash scene, then runs
-// frames and the player's typed commands until "quit" or the end of input.
+// frames and the player's typed commands until "quit", the end of input or the game quitting.
 //   frames N | wait SECONDS | click PATH | drag PATH DX DY | type PATH TEXT | key KEYCODE
 //   swipe X1 Y1 X2 Y2 [X1' Y1' X2' Y2'] | tap X Y | gui LABEL | screen | quit
 using System;
@@ -37,6 +37,7 @@ namespace Host
                 {
                     Console.WriteLine("! " + e.Message);
                 }
+                if (Engine.QuitRequested) return;
             }
             Engine.Quit();
         }

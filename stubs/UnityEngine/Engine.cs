@@ -392,9 +392,13 @@ namespace UnityEngine
             Console.WriteLine(e.GetType().Name + ": " + e.Message + Environment.NewLine + e.StackTrace);
         }
 
+        /// <summary>Set once the game has quit (Application.Quit): the host program ends.</summary>
+        public static bool QuitRequested;
+
         /// <summary>Sends OnApplicationQuit, as Unity does when the player quits.</summary>
         public static void Quit()
         {
+            QuitRequested = true;
             foreach (MonoBehaviour m in AllComponents().OfType<MonoBehaviour>()) Messages.Call(m, "OnApplicationQuit");
             PlayerPrefs.Save();
         }
@@ -418,6 +422,7 @@ namespace UnityEngine
             PlayerPrefs.Reload();
             Application.loadedLevelName = "";
             Application.loadedLevel = -1;
+            QuitRequested = false;
             if (Resetting != null) Resetting();
         }
     }

@@ -283,9 +283,13 @@ namespace UnityEngine
             if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && !(value is string) && type.Assembly != typeof(object).Assembly)
             {
                 object copy = MemberwiseCopy(value);
-                foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                // Base classes' private fields too (a Button's onClick keeps its listeners in UnityEvent).
+                for (Type t = type; t != typeof(object); t = t.BaseType)
                 {
-                    f.SetValue(copy, RemapValue(f.GetValue(copy), map, depth + 1));
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        f.SetValue(copy, RemapValue(f.GetValue(copy), map, depth + 1));
+                    }
                 }
                 return copy;
             }

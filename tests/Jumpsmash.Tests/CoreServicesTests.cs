@@ -64,7 +64,6 @@ namespace Jumpsmash.Tests
         [InlineData(TransitionType.POP)]
         public void UiControllerTakesAPanelOutAndInAndReportsCompletion(TransitionType transition)
         {
-            Engine.LoadScene("MainMenu");
             GameObject panel = Build.Ui("Panel", Build.Canvas("Canvas").transform);
             panel.transform.position = new Vector3(640f, 360f, 0f);
             UISystem system = panel.AddComponent<UISystem>();

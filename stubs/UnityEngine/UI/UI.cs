@@ -3,6 +3,7 @@
 // host clicks it. Nothing is drawn.
 using System;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
@@ -68,6 +69,31 @@ namespace UnityEngine.UI
         }
 
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
+    }
+
+    // A dragged scroll area: the drag moves its content along the scroll's axes (no inertia).
+    public class ScrollRect : Behaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+    {
+        public RectTransform content;
+        public bool horizontal = true;
+        public bool vertical = true;
+
+        public void OnBeginDrag(PointerEventData eventData)
+        {
+        }
+
+        public void OnDrag(PointerEventData eventData)
+        {
+            if (content == null) return;
+            Vector3 position = content.localPosition;
+            if (horizontal) position.x += eventData.delta.x;
+            if (vertical) position.y += eventData.delta.y;
+            content.localPosition = position;
+        }
+
+        public void OnEndDrag(PointerEventData eventData)
+        {
+        }
     }
 
     public class InputField : Selectable

@@ -175,7 +175,7 @@ public class MainMenuManager : MonoBehaviour
         mainMenuGrid = snappingTool.GetSelectedGrid ();
 
         //Second Update
-        snappingTool.AssignValue (maxPages, mainMenuView.mainMenubar.GetComponent<RectTransform>().rect.width, (int)menuBarSnappingOffset);
+        snappingTool.AssignValue (maxPages, mainMenuView.mainMenubar.GetComponent<RectTransform>().rect.width/maxPages, (int)menuBarSnappingOffset);
         snappingTool.StartSnapping (glowingGrid, mainMenuGrid, mainMenuView.glowingObject, 1.0f, "x");
         glowingGrid = snappingTool.GetSelectedGrid ();
 
