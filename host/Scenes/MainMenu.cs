@@ -150,7 +150,7 @@ namespace Host.Scenes
             Ui(ui, multiplayer.transform.Find("TitleBanner").gameObject, TransitionType.SLIDE, "MultiplayerBar");
             Ui(ui, multiplayer, TransitionType.SLIDE, "MultiplayerSubIn", "MultiplayerSubOut");
 
-            // The premium shop popup's holder (MainMenuManager finds it); the shop's own part gives it its view.
+            // The premium shop popup's holder, which MainMenuManager finds; the shop's own part (its view) replaces this line.
             Host.Build.Object("PremiumShop").AddComponent<PremiumShopManager>();
         }
     }

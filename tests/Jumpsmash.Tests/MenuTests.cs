@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Reflection;
 using Host;
 using UnityEngine;
@@ -14,7 +15,7 @@ namespace Jumpsmash.Tests
         private void ToHome(int? tipsSeen = 1)
         {
             PlayerDataManager.Instance.loadFirstTimeDailyAchievement = false;
-            foreach (PropertyInfo p in typeof(TipBoxData).GetProperties()) if (tipsSeen != null) p.SetValue(TipBoxData.Instance, tipsSeen);
+            if (tipsSeen != null) foreach (PropertyInfo p in typeof(TipBoxData).GetProperties()) p.SetValue(TipBoxData.Instance, tipsSeen);
             Engine.LoadScene("MainMenu");
             Driver.Wait(1f);
             Driver.Click("StartPage/BtnStart");
@@ -61,7 +62,7 @@ namespace Jumpsmash.Tests
             Assert.Equal(-2560f, pages.localPosition.x, 1);
             Assert.Equal(400f, glow.localPosition.x, 1);
         }
-    
+
         [Theory]
         [InlineData("PlayMenu/BtnExhibition", "ExhibitionSelection/BtnBigRight", false, "SelectionScene", GameType.SINGLE, GameMode.EXHIBITION)]
         [InlineData("HomeMenu/BtnExhibition", "ExhibitionSelection/BtnBigLeft", false, "SelectionScene", GameType.DOUBLE, GameMode.EXHIBITION)]
@@ -97,7 +98,7 @@ namespace Jumpsmash.Tests
             if (type != null) Assert.Equal(type, DataManager.Instance.GetCurrentGameType());
             if (mode != null) Assert.Equal(mode, DataManager.Instance.GetCurrentGameMode());
         }
-    
+
         [Fact]
         public void HomeTipOfTheDayAndPremiumShopOpenTheirPopups()
         {
@@ -105,19 +106,13 @@ namespace Jumpsmash.Tests
             Driver.Click("HomeMenu/BtnTips");
             Driver.Wait(1f);
             Assert.Equal("Tip of the day", Text("TipBox/Box/TipHeaderText"));
-            Assert.StartsWith("tip_", LanguageManagerKeyOf(Text("TipBox/Box/TipContentText")));
+            Assert.Contains(Text("TipBox/Box/TipContentText"), Enumerable.Range(1, 19).Select(i => LanguageManager.Instance.GetText("tip_" + i)));
             Driver.Click("TipBox/Box/BtnOK");
             Driver.Wait(1f);
             Assert.Null(GameObject.Find("TipBox"));
 
             Driver.Click("HomeMenu/BtnMulti");
             Assert.Equal("Contacting the store...", Text("DialogPopUpBox/Text"));
-        }
-
-        private static string LanguageManagerKeyOf(string text)
-        {
-            for (int i = 1; i <= 19; i++) if (LanguageManager.Instance.GetText("tip_" + i) == text) return "tip_" + i;
-            return text;
         }
 
         [Fact]
@@ -239,6 +234,44 @@ namespace Jumpsmash.Tests
             RunUntilLoaded("Credits");
             Assert.False(music.isPlaying);
             Assert.Null(GameObject.Find("MusicPlayer"));
+        }
+
+        [Fact]
+        public void TabClicksDuringATransitionOrOnTheOpenPageAreIgnored()
+        {
+            ToHome();
+            Driver.Click("MenuBar/BtnPlay");
+            Driver.Click("MenuBar/BtnSetting");
+            Driver.Wait(2f);
+            Assert.True(Ui.CheckIsActive("PlayMenuIn"));
+            Assert.False(Ui.CheckIsActive("SettingMenuIn"));
+            Driver.Click("MenuBar/BtnPlay");
+            Driver.Wait(2f);
+            Assert.True(Ui.CheckIsActive("PlayMenuIn"));
+            Assert.Equal(0f, GameObject.Find("MenuBar/GlowingBar").transform.localPosition.x, 1);
+        }
+
+        [Fact]
+        public void BackFromAGameSceneReopensItsSubMenuAndBackThereLeadsToThePlayPage()
+        {
+            ToHome();
+            Driver.Click("MenuBar/BtnPlay");
+            Driver.Wait(2f);
+            Driver.Click("PlayMenu/BtnExhibition");
+            Driver.Wait(2f);
+            Driver.Click("ExhibitionSelection/BtnBigLeft");
+            RunUntilLoaded("SelectionScene");
+            SceneManager.GetInstance().LoadLevel(0);
+            RunUntilLoaded("MainMenu");
+            Driver.Wait(3f);
+            Assert.True(Ui.CheckIsActive("ExhibitionSubIn"));
+            Assert.False(Ui.CheckIsActive("PlayMenuIn"));
+
+            Driver.Click("ExhibitionSelection/TitleBanner/BtnBack");
+            Driver.Wait(3f);
+            Assert.False(Ui.CheckIsActive("ExhibitionSubOut"));
+            Assert.True(Ui.CheckIsActive("PlayMenuIn"));
+            Assert.Equal(0f, GameObject.Find("MenuBar/GlowingBar").transform.localPosition.x, 1);
         }
     }
 }
