@@ -7,7 +7,7 @@ public class PremiumShopManager : MonoBehaviour
 {
 
     [SerializeField]
-    private PremiumShopView shopView;
+    [SerializeField] private PremiumShopView shopView;
 
     private ShopState previousShopState;
 
