@@ -7,7 +7,7 @@ public class PremiumShopManager : MonoBehaviour
 {
 
     [SerializeField]
-    [SerializeField] private PremiumShopView shopView;
+    private PremiumShopView shopView;
 
     private ShopState previousShopState;
 
