@@ -16,6 +16,8 @@ namespace Jumpsmash.Tests
         {
             PlayerDataManager.Instance.loadFirstTimeDailyAchievement = false;
             if (tipsSeen != null) foreach (PropertyInfo p in typeof(TipBoxData).GetProperties()) p.SetValue(TipBoxData.Instance, tipsSeen);
+            CurrencySystemController.Instance.CurrencySystemManager(); // as the splash does
+            Driver.Frames(1);
             Engine.LoadScene("MainMenu");
             Driver.Wait(1f);
             Driver.Click("StartPage/BtnStart");
