@@ -52,12 +52,13 @@ namespace Jumpsmash.Tests
             return DailyAchievementController.Instance.UpdateProgress(progressData);
         }
 
-        // The menu's first transition shows the popup once a day (MainMenuManager → Init).
+        // The menu's first transition (leaving the start page) shows the popup once a day (MainMenuManager → Init).
         private void StartToMenuAndInit()
         {
             StartToMenu();
-            DailyAchievementController.Instance.Init();
             Driver.Wait(1f);
+            Driver.Click("StartPage/BtnStart");
+            Driver.Wait(3f);
         }
 
         [Fact]
@@ -74,7 +75,8 @@ namespace Jumpsmash.Tests
             Driver.Setup(DataPath);
             StartToMenuAndInit();
             Assert.Null(GameObject.Find("DailyAchievementMain"));
-            DailyAchievementController.Instance.ShowDailyAchievement();
+            Driver.Click("HomeMenu/BtnAchievement");
+            Driver.Wait(1f);
             Assert.Equal(today, Rows());
             Close();
 

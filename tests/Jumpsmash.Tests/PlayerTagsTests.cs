@@ -64,11 +64,12 @@ namespace Jumpsmash.Tests
             Driver.Wait(3.1f);
         }
 
-        // The menu's first transition: its PlayerTags / Facebook auto-login (MainMenuManager).
+        // The menu's first transition (leaving the start page): its PlayerTags / Facebook auto-login (MainMenuManager).
         private static void MenuTransition()
         {
-            new MainMenuManager().OnUITransitionComplete(true);
-            Driver.Wait(3.1f);
+            Driver.Wait(1f);
+            Driver.Click("StartPage/BtnStart");
+            Driver.Wait(5f);
         }
 
         [Fact]
