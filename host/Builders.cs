@@ -1,6 +1,7 @@
 // The host's scene and prefab builders: a static method marked [Scene("Name")] builds a scene
 // (the objects Unity would load for it), one marked [Prefab("Resources/path")] returns a prefab's
-// root. RegisterAll hands them to the engine stand-in, with the scene ids from the game's SceneData.
+// root (one method may be marked for several paths). RegisterAll hands them to the engine
+// stand-in, with the scene ids from the game's SceneData.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -18,7 +19,7 @@ namespace Host
         }
     }
 
-    [AttributeUsage(AttributeTargets.Method)]
+    [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
     public sealed class PrefabAttribute : Attribute
     {
         public readonly string Path;
@@ -45,8 +46,7 @@ namespace Host
                         Action build = (Action)method.CreateDelegate(typeof(Action));
                         Engine.RegisterScene(scene.Name, entry == null ? -1 : entry.ID, build);
                     }
-                    PrefabAttribute prefab = method.GetCustomAttribute<PrefabAttribute>();
-                    if (prefab != null)
+                    foreach (PrefabAttribute prefab in method.GetCustomAttributes<PrefabAttribute>())
                     {
                         Engine.RegisterPrefab(prefab.Path, (Func<GameObject>)method.CreateDelegate(typeof(Func<GameObject>)));
                     }

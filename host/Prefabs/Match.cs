@@ -1,0 +1,143 @@
+// Prefab data of the match: the characters (the preset AI_01..AI_32 and the player's models), the
+// stadiums, the serve indicator, the name tag over a character, the effects (blank particles, the
+// ball's thruster) and the cinematics controller that plays behind the info board.
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host.Prefabs
+{
+    public static class Match
+    {
+        // A character: its animator and hit adjustment, its hub (with the shuttle held to serve) and a
+        // racquet; the hub adds the AI controller its side needs.
+        [Prefab("Prefabs/Characters/AI_01"), Prefab("Prefabs/Characters/AI_02"), Prefab("Prefabs/Characters/AI_03"), Prefab("Prefabs/Characters/AI_04"), Prefab("Prefabs/Characters/AI_05"), Prefab("Prefabs/Characters/AI_06"), Prefab("Prefabs/Characters/AI_07"), Prefab("Prefabs/Characters/AI_08"),
+         Prefab("Prefabs/Characters/AI_09"), Prefab("Prefabs/Characters/AI_10"), Prefab("Prefabs/Characters/AI_11"), Prefab("Prefabs/Characters/AI_12"), Prefab("Prefabs/Characters/AI_13"), Prefab("Prefabs/Characters/AI_14"), Prefab("Prefabs/Characters/AI_15"), Prefab("Prefabs/Characters/AI_16"),
+         Prefab("Prefabs/Characters/AI_17"), Prefab("Prefabs/Characters/AI_18"), Prefab("Prefabs/Characters/AI_19"), Prefab("Prefabs/Characters/AI_20"), Prefab("Prefabs/Characters/AI_21"), Prefab("Prefabs/Characters/AI_22"), Prefab("Prefabs/Characters/AI_23"), Prefab("Prefabs/Characters/AI_24"),
+         Prefab("Prefabs/Characters/AI_25"), Prefab("Prefabs/Characters/AI_26"), Prefab("Prefabs/Characters/AI_27"), Prefab("Prefabs/Characters/AI_28"), Prefab("Prefabs/Characters/AI_29"), Prefab("Prefabs/Characters/AI_30"), Prefab("Prefabs/Characters/AI_31"), Prefab("Prefabs/Characters/AI_32"),
+         Prefab("Prefabs/Characters/Player"), Prefab("Prefabs/Characters/Player_Slim"),
+         Prefab("Prefabs/Characters/Player_Medium"), Prefab("Prefabs/Characters/Player_Large")]
+        public static GameObject Character()
+        {
+            GameObject root = Host.Build.Object("Character");
+            root.AddComponent<Animator>();
+            root.AddComponent<AnimationAdjustment>();
+            root.AddComponent<CharAnimator>();
+            CharDataHolder holder = root.AddComponent<CharDataHolder>();
+            holder.fakeBall = Host.Build.Object("FakeBall", root.transform);
+            holder.fakeBall.transform.localPosition = new Vector3(-0.308f, 1.067f, 0.437f);
+            Host.Build.Object("Racquet", root.transform).AddComponent<MeshRenderer>();
+            return root;
+        }
+
+        [Prefab("Prefabs/Stadiums/Stadium_America"), Prefab("Prefabs/Stadiums/Stadium_China"), Prefab("Prefabs/Stadiums/Stadium_Denmark"), Prefab("Prefabs/Stadiums/Stadium_England"), Prefab("Prefabs/Stadiums/Stadium_France"), Prefab("Prefabs/Stadiums/Stadium_German"),
+         Prefab("Prefabs/Stadiums/Stadium_India"), Prefab("Prefabs/Stadiums/Stadium_Indonesia"), Prefab("Prefabs/Stadiums/Stadium_Japan"), Prefab("Prefabs/Stadiums/Stadium_Korea"), Prefab("Prefabs/Stadiums/Stadium_Malaysia"), Prefab("Prefabs/Stadiums/Stadium_Russia"), Prefab("Prefabs/Stadiums/Stadium_Singapore"), Prefab("Prefabs/Stadiums/Stadium_Spain"), Prefab("Prefabs/Stadiums/Stadium_Thailand"), Prefab("Prefabs/Stadiums/Stadium_Vietnam")]
+        public static GameObject Stadium()
+        {
+            return Host.Build.Object("Stadium");
+        }
+
+        [Prefab("Prefabs/Gameplay/ServeIndicator")]
+        public static GameObject ServeIndicator()
+        {
+            GameObject root = Host.Build.Object("ServeIndicator");
+            root.AddComponent<MeshRenderer>();
+            return root;
+        }
+
+        // The name tag that floats over a character.
+        [Prefab("Prefabs/Gameplay/CharacterName")]
+        public static GameObject CharacterName()
+        {
+            GameObject root = Host.Build.Canvas("CharacterName");
+            Host.Build.Text("Name", root.transform);
+            return root;
+        }
+
+        [Prefab("Prefabs/Effects/Particles/Projectile/fireBallBase"),
+         Prefab("Prefabs/Effects/Particles/Projectile/lightningBallBase"),
+         Prefab("Prefabs/Effects/Particles/Projectile/arcaneMissileBase"),
+         Prefab("Prefabs/Effects/Particles/Projectile/iceBallBase"),
+         Prefab("Prefabs/Effects/Particles/Projectile/holyMissileBase"),
+         Prefab("Prefabs/Effects/Particles/Projectile/greenFireBallBase"),
+         Prefab("Prefabs/Effects/Particles/Projectile/RainbowBallBase"),
+         Prefab("Prefabs/Effects/Particles/Projectile/ChaosMissile"),
+         Prefab("Prefabs/Effects/Particles/Projectile/DarknessWorm"),
+         Prefab("Prefabs/Effects/CFX3/Fire/CFX3_Fireball_A"),
+         Prefab("Prefabs/Effects/CFX3/Ice/CFX3_Iceball_A"),
+         Prefab("Prefabs/Effects/CFX3/Light/CFX3_Lightball_A"),
+         Prefab("Prefabs/Effects/CFX3/Light/CFX3_Lightball_B"),
+         Prefab("Prefabs/Effects/Particles/Ritual/sacredGround"),
+         Prefab("Prefabs/Effects/Particles/visionBuff"),
+         Prefab("Prefabs/Effects/CFX3/Magic Misc/Color Variants/CFX3_MagicAura_B_Runic (Orange)"),
+         Prefab("Prefabs/Effects/CFX3/Magic Misc/Color Variants/CFX3_MagicAura_B_Runic (Blue)"),
+         Prefab("Prefabs/Effects/CFX3/Magic Misc/CFX3_MagicAura_D_Runic (Purple)"),
+         Prefab("Prefabs/Effects/CFX3/Magic Misc/Color Variants/CFX3_MagicAura_C (Blue)"),
+         Prefab("Prefabs/Effects/CFX3/Magic Misc/CFX3_MagicAura_B_Runic"),
+         Prefab("Prefabs/Effects/CFX3/Magic Misc/Color Variants/CFX3_MagicAura_A (Green)"),
+         Prefab("Prefabs/Effects/CFX3/Magic Misc/Color Variants/CFX3_MagicAura_C (Green)"),
+         Prefab("Prefabs/Effects/CFX3/Magic Misc/Color Variants/CFX3_MagicAura_A (Pink)"),
+         Prefab("Prefabs/Effects/CFX3/Magic Dark/CFX3_DarkMagicAura_A"),
+         Prefab("Prefabs/Effects/CFX3/Magic Misc/Color Variants/CFX3_MagicAura_D_Runic (Yellow)"),
+         Prefab("Prefabs/Effects/CFX3/Magic Misc/Color Variants/CFX3_MagicAura_A (Blue)"),
+         Prefab("Prefabs/Effects/CFX3/Magic Misc/CFX3_MagicAura_C"),
+         Prefab("Prefabs/Effects/Particles/Lightning Spark"),
+         Prefab("Prefabs/Effects/Particles/fireExplosionBase"),
+         Prefab("Prefabs/Effects/Particles/lightningExplosionBase"),
+         Prefab("Prefabs/Effects/Particles/arcaneExplosionBase"),
+         Prefab("Prefabs/Effects/Particles/iceExplosionBase"),
+         Prefab("Prefabs/Effects/Particles/holyExplosionBase"),
+         Prefab("Prefabs/Effects/Particles/greenFireExplosionBase"),
+         Prefab("Prefabs/Effects/Particles/RainbowExplosionBase"),
+         Prefab("Prefabs/Effects/Particles/ChaosExplosion"),
+         Prefab("Prefabs/Effects/Particles/blackHoleBase"),
+         Prefab("Prefabs/Effects/CFX3/Fire/CFX3_Hit_Fire_A_Air"),
+         Prefab("Prefabs/Effects/CFX3/Ice/CFX3_Hit_Ice_A_Air"),
+         Prefab("Prefabs/Effects/CFX3/Light/CFX3_Hit_Light_A_Air"),
+         Prefab("Prefabs/Effects/CFX3/Light/CFX3_Hit_Light_B_Air"),
+         Prefab("Prefabs/Effects/CFX3/Misc/Color Variants/CFX3_Hit_Misc_A (Orange)"),
+         Prefab("Prefabs/Effects/PlayerIndicator"),
+         Prefab("Prefabs/Effects/TapEffect")]
+        public static GameObject Effect()
+        {
+            GameObject root = Host.Build.Object("Effect");
+            root.AddComponent<ParticleEmitter>();
+            return root;
+        }
+
+        // The smash thruster behind the ball.
+        [Prefab("Prefabs/Effects/thruster")]
+        public static GameObject Thruster()
+        {
+            GameObject root = Host.Build.Object("thruster");
+            root.AddComponent<ParticleEmitter>();
+            return root;
+        }
+
+        [Prefab("Prefabs/Cinematics/CinematicsController")]
+        public static GameObject Cinematics()
+        {
+            return CinematicsObject("CinematicsController").gameObject;
+        }
+
+        // Five camera scenes (each with its fade) and the four stadium sets they are shot in.
+        public static CinematicManager CinematicsObject(string name)
+        {
+            GameObject root = Host.Build.Object(name);
+            CinematicManager cinematics = root.AddComponent<CinematicManager>();
+            GameObject[] scenes = new GameObject[5];
+            for (int i = 0; i < 5; i++)
+            {
+                scenes[i] = Host.Build.Object("Scene" + (i + 1), root.transform);
+                scenes[i].AddComponent<Camera>();
+                scenes[i].AddComponent<Fading>();
+                scenes[i].SetActive(false);
+            }
+            cinematics.scene1 = scenes[0];
+            cinematics.scene2 = scenes[1];
+            cinematics.scene3 = scenes[2];
+            cinematics.scene4 = scenes[3];
+            cinematics.scene5 = scenes[4];
+            return cinematics;
+        }
+    }
+}
