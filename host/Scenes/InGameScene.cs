@@ -27,6 +27,7 @@ namespace Host.Scenes
         public static void Match()
         {
             Cameras();
+            Host.Build.Object("UIAudio").AddComponent<UIAudio>();
             UIController ui = Host.Build.Object("UIController").AddComponent<UIController>();
             Ui(ui);
             InfoBoard(ui);
@@ -264,8 +265,8 @@ namespace Host.Scenes
             Animator animator = board.AddComponent<Animator>();
             RuntimeAnimatorController scroll = new RuntimeAnimatorController { name = "InformationBoard", defaultState = "Idle" };
             scroll.states.Add(new AnimatorControllerState { name = "Idle", loop = true });
-            AnimatorControllerState scrolling = new AnimatorControllerState { name = "Scroll", length = 0.5f };
-            scrolling.events.Add(new AnimationEvent { time = 0.5f, functionName = "OnCompleteBoardScroll" });
+            AnimatorControllerState scrolling = new AnimatorControllerState { name = "Scroll", length = 0.4f };
+            scrolling.events.Add(new AnimationEvent { time = 0.4f, functionName = "OnCompleteBoardScroll" });
             scroll.states.Add(scrolling);
             scroll.transitions.Add(new AnimatorControllerTransition { from = "", to = "Scroll", parameter = "StartTransition", duration = 0f });
             scroll.transitions.Add(new AnimatorControllerTransition { from = "Scroll", to = "Idle", exitTime = 1f, duration = 0f });

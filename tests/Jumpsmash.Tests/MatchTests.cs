@@ -1,56 +1,227 @@
-using System;
 using System.Linq;
+using Achievement.DailyAchievements;
 using Host;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Jumpsmash.Tests
 {
     public class MatchTests : GameTest
     {
-        private readonly ITestOutputHelper output;
-        public MatchTests(ITestOutputHelper output) { this.output = output; }
+        private SingleGameplayController Gameplay => GameObject.Find("GameController").GetComponent<SingleGameplayController>();
+        private Ball Shuttle => GameObject.Find("Ball").GetComponent<Ball>();
+        private InputController Input => GameObject.Find("InputController").GetComponent<InputController>();
+        private GameData Data => DataManager.Instance.GetGameData();
 
-        // DataManager as the exhibition selection leaves it, then the match scene.
-        private void StartMatch(int player = 1, int ai = 2, int winningScore = 21)
+        // DataManager as the menu and the exhibition selection leave it, then the match scene.
+        private void StartMatch(int winningScore = 21)
         {
+            DailyAchievementManager.Instance.InitDailyAchievement();
             DataManager data = DataManager.Instance;
             data.OnSaveSelectedGameType(GameType.SINGLE);
             data.OnSaveSelectedGameMode(GameMode.EXHIBITION);
-            data.OnSaveSelectedCharacter(new SelectedCharacter { id = player, playerType = PlayerType.PLAYER });
-            data.OnSaveSelectedCharacter(new SelectedCharacter { id = ai, playerType = PlayerType.AI });
+            data.OnSaveSelectedCharacter(new SelectedCharacter { id = 1, playerType = PlayerType.PLAYER });
+            data.OnSaveSelectedCharacter(new SelectedCharacter { id = 2, playerType = PlayerType.AI });
             data.StadiumID = 1;
             data.OnSaveSelectedWinningScore(winningScore);
             Engine.LoadScene("InGameScene");
         }
 
+        private string Text(string path)
+        {
+            return GameObject.Find(path).GetComponent<Text>().text;
+        }
+
+        private void RunUntil(System.Func<bool> done, float seconds)
+        {
+            for (int i = 0; i < seconds * 60 && !done(); i++) Engine.Step();
+            Assert.True(done(), "t=" + Time.time + " " + string.Join(" | ", Driver.Screen()));
+        }
+
+        // The info board's OK once it has popped in (and the content the board shows with it).
+        private void PressOk(string content = null)
+        {
+            RunUntil(() =>
+            {
+                GameObject ok = GameObject.Find("InformationBoard/InfoButton");
+                return ok != null && ok.transform.localScale.x > 0.99f && !LeanTween.isTweening(ok)
+                    && (content == null || GameObject.Find(content) != null);
+            }, 40f);
+            Driver.Click("InformationBoard/InfoButton");
+        }
+
+        private void ToFirstServe()
+        {
+            PressOk();
+            RunUntil(() => Gameplay.GetIsServing() && Input.GetIsPlayerInputEnabled(), 10f);
+        }
+
+        private bool PlayersTurn => Gameplay.GetCurrentHitter() == PlayerType.PLAYER && Input.GetEnableSwipe() && Input.GetIsPlayerInputEnabled();
+
+        // Serves when it is the player's serve; true when the shuttle comes at the player.
+        private bool ShuttleComing()
+        {
+            if (PlayersTurn && Gameplay.GetIsServing()) Driver.Swipe(new Vector2(640, 150), new Vector2(700, 450));
+            return PlayersTurn && !Gameplay.GetIsServing() && Shuttle.transform.position.z < -0.5f && Shuttle.CurrentMovementType != Ball.MovementType.None;
+        }
+
+        private int Points => Data.player.Score[Data.CurrentGameCount] + Data.opponent.Score[Data.CurrentGameCount];
+
         [Fact]
-        public void Explore()
+        public void MatchOpensWithTheBoardAndCoinTossThenARoundWithAServe()
         {
             StartMatch();
-            var mgr = UnityEngine.Object.FindObjectOfType<InformationBoxManager>();
-            for (int i = 0; i < 1200 && !GameObject.Find("InformationBoard/InfoButton").GetComponent<UISystem>().isActive; i++) { Engine.Step(); if (i % 3000 == 0) output.WriteLine(Time.time + " tween=" + LeanTween.isTweening(mgr.gameObject) + " pos=" + mgr.transform.position + " cb=" + (GameObject.Find("UIController").GetComponent<UIController>().OnCompleteTransition != null) + string.Join(",", typeof(InformationBoxManager).GetFields(System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance).Where(f => f.FieldType.IsValueType).Select(f => f.Name + "=" + f.GetValue(mgr)))); }
-            output.WriteLine("button at " + Time.time);
-            Driver.Click("InformationBoard/InfoButton");
-            var g = GameObject.Find("GameController").GetComponent<SingleGameplayController>();
-            var ball = GameObject.Find("Ball").GetComponent<Ball>();
-            string last = "";
-            for (int f = 0; f < 60 * 90; f++)
+            RunUntil(() => GameObject.Find("ContentBox/PreGame") != null, 10f);
+            Assert.Equal("Exhibition Match", Text("InformationBoard/TxtGameTitle"));
+            Assert.Equal("Chen Wei", Text("ContentBox/PreGame/P1Name"));
+            Assert.Equal("Liu Yang", Text("ContentBox/PreGame/P2Name"));
+            Assert.EndsWith("1", Text("ContentBox/PreGame/GameCount"));
+            Assert.NotNull(GameObject.Find("CiPlayer"));
+
+            ToFirstServe();
+            Assert.Null(GameObject.Find("InformationBoard"));
+            Assert.Null(GameObject.Find("CiPlayer"));
+            Assert.Equal("Serve", Text("InGameUi/NoticeText/ScoredText2"));
+            string server = Text("InGameUi/NoticeText/ScoredText");
+            Vector3 at = GameObject.Find(server == "Chen Wei" ? "Player" : "Opponent").transform.position;
+            Assert.True(Vector3.Distance(at, Shuttle.transform.position) < 1.5f);
+            Assert.Equal(Gameplay.GetCurrentStarter(), Gameplay.GetCurrentHitter());
+            Assert.Equal("0", Text("InGameUi/ScoreDisplay/Player1Score1"));
+            Assert.Equal("0", Text("InGameUi/ScoreDisplay/Player2Score1"));
+        }
+
+        [Fact]
+        public void SwipeSendsTheShuttleOverAndTheAiAnswersOrMisses()
+        {
+            StartMatch();
+            ToFirstServe();
+            // The player swipes at each shuttle that comes (a shuttle out of reach is missed) until a shot goes over.
+            RunUntil(() =>
             {
-                Engine.Step();
-                bool mine = g.GetCurrentHitter() == PlayerType.PLAYER && g.GetIsGameRunning() && GameObject.Find("InputController").GetComponent<InputController>().GetEnableSwipe() && GameObject.Find("InputController").GetComponent<InputController>().GetIsPlayerInputEnabled();
-                if (mine && (g.GetIsServing() || (ball.transform.position.z < -0.5f && ball.CurrentMovementType != Ball.MovementType.None)))
-                {
-                    output.WriteLine("t=" + Time.time.ToString("F2") + " swipe serving=" + g.GetIsServing() + " ball=" + ball.transform.position);
-                    Driver.Swipe(new Vector2(640, 150), new Vector2(700, 450));
-                }
-                string now = g.GetCurrentHitter() + " " + ball.CurrentMovementType + " " + string.Join(" ", Driver.Screen().Where(l => l.Contains("Score1") || l.Contains("Scored")).Select(l => l.Substring(l.LastIndexOf(':'))));
-                if (now != last) { output.WriteLine("t=" + Time.time.ToString("F2") + " " + now + " ball=" + ball.transform.position + " P=" + GameObject.Find("Player")?.transform.position + " O=" + GameObject.Find("Opponent")?.transform.position); last = now; }
-                if (Engine.Errors.Count > 0) break;
+                if (ShuttleComing()) Driver.Swipe(new Vector2(640, 150), new Vector2(700, 450));
+                return Gameplay.GetCurrentSender() == PlayerType.PLAYER && !Gameplay.GetIsServing() && Shuttle.CurrentMovementType != Ball.MovementType.None;
+            }, 60f);
+            Assert.True(Shuttle.GetTargetPosition().z > 0f);
+            Assert.Contains(Shuttle.CurrentMovementType, new[] { Ball.MovementType.Clear, Ball.MovementType.UnderarmClear, Ball.MovementType.Drive, Ball.MovementType.DropShot, Ball.MovementType.Net, Ball.MovementType.BackSmash, Ball.MovementType.Flat });
+            int points = Points;
+            RunUntil(() => Points > points || (Gameplay.GetCurrentHitter() == PlayerType.PLAYER && Shuttle.GetTargetPosition().z < 0f), 10f);
+        }
+
+        [Fact]
+        public void ShuttleLandingScoresTheRallyTheLineJudgeSignalsAndTheWinnerServes()
+        {
+            StartMatch();
+            ToFirstServe();
+            RunUntil(() => { ShuttleComing(); return Gameplay.GetCurrentSender() != PlayerType.NONE && Shuttle.CurrentMovementType != Ball.MovementType.None; }, 15f);
+            Vector3 landing = Shuttle.GetTargetPosition();
+            RunUntil(() => Points == 1, 10f);
+            Driver.Frames(10);
+            bool landed = Vector3.Distance(Shuttle.transform.position, landing) < 0.5f;
+            bool judged = new[] { "player", "foe" }.SelectMany(s => new[] { "L", "R", "C", "CL", "CR" }.Select(p => GameObject.Find("linesman_" + p + "_" + s).GetComponent<Animator>()))
+                .Any(a => a.GetCurrentAnimatorStateInfo(0).IsName("In") || a.GetCurrentAnimatorStateInfo(0).IsName("Out"));
+            // The judges watch the lines (|x| > 2, |z| > 4.5); a shuttle in the middle or in the net goes unsignalled.
+            if (landed && (Mathf.Abs(landing.x) > 2.2f || Mathf.Abs(landing.z) > 4.7f)) Assert.True(judged);
+            if (landed && Mathf.Abs(landing.x) < 1.8f && Mathf.Abs(landing.z) < 4.3f) Assert.False(judged);
+            bool playerPoint = Data.player.Score[0] == 1;
+            RunUntil(() => Text("InGameUi/NoticeText/ScoredText2") == "Serve" && Gameplay.GetIsServing(), 15f);
+            Assert.Equal(playerPoint ? "1" : "0", Text("InGameUi/ScoreDisplay/Player1Score1"));
+            Assert.Equal(playerPoint ? "0" : "1", Text("InGameUi/ScoreDisplay/Player2Score1"));
+            Assert.Equal(playerPoint ? PlayerType.PLAYER : PlayerType.AI, Gameplay.GetCurrentStarter());
+            Assert.Equal(playerPoint ? "Chen Wei" : "Liu Yang", Text("InGameUi/NoticeText/ScoredText"));
+        }
+
+        // A point at 19-20 levels at 20-20: the game goes on to 22; at 29-29 the cap of 30 holds.
+        [Theory]
+        [InlineData(19, 20, 22)]
+        [InlineData(28, 29, 30)]
+        public void LevelAtGamePointPushesTheWinningScoreUpToTheCap(int player, int opponent, int winning)
+        {
+            StartMatch();
+            ToFirstServe();
+            Data.WinningScore = opponent + 1;
+            Data.player.Score[0] = player;
+            Data.opponent.Score[0] = opponent;
+            Driver.Key(KeyCode.Q);
+            Driver.Wait(5f);
+            Assert.Equal(winning, Data.WinningScore);
+            Assert.Equal(0, Data.CurrentGameCount);
+            Assert.Equal((player + 1).ToString(), Text("InGameUi/ScoreDisplay/Player1Score1"));
+        }
+
+        [Fact]
+        public void TwoFingerSwipeFiresABoughtSupershotAndTappingTheBarSpendsAStaminaCharge()
+        {
+            PlayerDataManager.Instance.Supershot = 1;
+            PlayerDataManager.Instance.Stamina = 1;
+            StartMatch();
+            ToFirstServe();
+            Assert.Equal("1", Text("InGameUi/Supershot/ImgSs/TxtSupershotCount"));
+            RunUntil(ShuttleComing, 15f);
+            Driver.Swipe(new Vector2(600, 150), new Vector2(600, 450), new Vector2(700, 150), new Vector2(700, 450));
+            Assert.Equal(0, PlayerDataManager.Instance.Supershot);
+            Assert.Equal("0", Text("InGameUi/Supershot/ImgSs/TxtSupershotCount"));
+            RunUntil(() => Gameplay.GetCurrentHitter() == PlayerType.AI, 5f);
+            Assert.True(Shuttle.GetTargetPosition().z > 0f);
+
+            GameObject.Find("Player").GetComponent<CharDataHolder>().Stamina.Decrement(40f, 100f);
+            Driver.Click("InGameUi/Energy");
+            Assert.Equal(0, PlayerDataManager.Instance.Stamina);
+            Assert.Equal("0", Text("InGameUi/Energy/ImgE/TxtEnergyCount"));
+        }
+
+        [Fact]
+        public void MatchLostInTwoGamesShowsTheResultSavesProgressAndOkLeavesForTheAnalytics()
+        {
+            StartMatch(11);
+            ToFirstServe();
+            for (int game = 0; game < 2; game++)
+            {
+                RunUntil(() => GameObject.Find("InformationBoard") == null && Gameplay.GetIsServing() && Input.GetIsPlayerInputEnabled(), 40f);
+                Data.player.Score[Data.CurrentGameCount] = 3;
+                Data.opponent.Score[Data.CurrentGameCount] = 10;
+                Driver.Key(KeyCode.W);
+                Driver.Wait(7f);
             }
-            foreach (var e in Engine.Errors.Take(3)) output.WriteLine(e.ToString());
+            RunUntil(() => GameObject.Find("ContentBox/Result") != null, 40f);
+            Assert.Equal("Chen Wei", Text("ContentBox/Result/Player1Stat/TxtPlayer1Name"));
+            Assert.Equal("0", Text("ContentBox/Result/Player1Stat/TxtPlayer1MatchPoint"));
+            Assert.Equal("2", Text("ContentBox/Result/Player2Stat/TxtPlayer2MatchPoint"));
+            Assert.Equal(Data.MatchDuration, Text("ContentBox/Result/Player1Stat/TxtPlayer1MatchDuration"));
+            Assert.Equal(PlayerType.PLAYER2, DataManager.Instance.WinnerType);
+            Assert.False(DataManager.Instance.DailyAchievementData.WinGame);
+            Assert.True(PlayerDataManager.Instance.dailyAchievementDict.Count > 0);
+            PressOk();
+            RunUntil(() => Loaded.Contains("LocalAnalyticScene"), 20f);
+            Assert.Equal(new[] { "InGameScene", "LoadingScene", "LocalAnalyticScene" }, Loaded);
+            Driver.Setup(DataPath);
+            Assert.True(PlayerDataManager.Instance.dailyAchievementDict.Count > 0);
+        }
+
+        [Fact]
+        public void PauseStopsTimeResumesAndQuitWithConfirmationReturnsToTheMenu()
+        {
+            StartMatch();
+            ToFirstServe();
+            Driver.Key(KeyCode.P);
+            Assert.Equal(0f, Time.timeScale);
+            Vector3 ball = Shuttle.transform.position;
+            Driver.Wait(1f);
+            Assert.Equal(ball, Shuttle.transform.position);
+            Assert.NotNull(GameObject.Find("InGameUi/PauseMenuPanel"));
+            Driver.Click("InGameUi/PauseMenuPanel/PauseMenu/TitleBanner/BtnBack");
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Null(GameObject.Find("InGameUi/PauseMenuPanel"));
+
+            RunUntil(() => GameObject.Find("InGameUi/PauseButton") != null, 5f);
+            Driver.Click("InGameUi/PauseButton");
+            Driver.Click("InGameUi/PauseMenuPanel/PauseMenu/TitleBanner/BtnNext");
+            Driver.Click("ConfirmationMessage(Clone)/btn_2");
+            Assert.Equal(0f, Time.timeScale);
+            Driver.Click("InGameUi/PauseMenuPanel/PauseMenu/TitleBanner/BtnNext");
+            Driver.Click("ConfirmationMessage(Clone)/btn_1");
+            RunUntil(() => Application.loadedLevelName == "MainMenu", 30f);
+            Assert.Equal(1f, Time.timeScale);
         }
     }
 }

@@ -403,6 +403,8 @@ public class InputController : MonoBehaviour
 						this.swipeDataList.Add (new SwipeData (touch.position));
 						this.swipeDataList [i].SetSwipeDuration (Time.time);
 						this.canSwipe = false;
+					} else if (this.swipeDataList.Count == i) {
+						this.swipeDataList.Add (new SwipeData (touch.position));
 					}
 					break;
 
