@@ -1,7 +1,7 @@
 // The host's scene and prefab builders: a static method marked [Scene("Name")] builds a scene
-// (the objects Unity would load for it), one marked [Prefab("Resources/path")] returns a prefab's
-// root (one method may be marked for several paths). RegisterAll hands them to the engine
-// stand-in, with the scene ids from the game's SceneData.
+// (the objects Unity would load for it), one marked [Prefab("Resources/path")] (once per path it
+// stands for) returns a prefab's root. RegisterAll hands them to the engine stand-in, with the scene
+// ids from the game's SceneData.
 using System;
 using System.Reflection;
 using UnityEngine;
