@@ -82,7 +82,11 @@ public static class PhotonRelay
         {
             if (listener != null) listener.Stop();
             listener = null;
-            foreach (Peer p in peers.ToList()) p.link.Close();
+            foreach (Peer p in peers.ToList())
+            {
+                p.room = null;
+                p.link.Close();
+            }
             peers.Clear();
             lobbies.Clear();
         }
