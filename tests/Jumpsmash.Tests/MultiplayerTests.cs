@@ -125,6 +125,12 @@ namespace Jumpsmash.Tests
         private const string Lobby = "Lobby/MiddleBarFinding/BtmBar/";
         private const string Waiting = "MultiplayerWaiting/";
 
+        // Each test starts with no Photon rooms: the next client starts the relay again.
+        public MultiplayerTests()
+        {
+            PhotonRelay.Stop();
+        }
+
         /// <summary>Runs frames and lets real time pass too (the network runs in real time) until the condition holds.</summary>
         public static void Until(Func<bool> condition, float seconds = 5f)
         {
@@ -281,8 +287,7 @@ namespace Jumpsmash.Tests
             SceneManager.GetInstance().SetIsLoading(false);
         }
 
-        // The other player hosts; the game joins from the list (with the password if the room has one),
-        // syncs, is ready, and the host's start loads the match.
+        // The other player hosts a room; the game's lobby lists it.
         private Peer HostedByPeer(bool online, string password)
         {
             Peer peer = new Peer(online, 1);
@@ -300,6 +305,8 @@ namespace Jumpsmash.Tests
             return peer;
         }
 
+        // The game joins from the list (with the password if the room has one), syncs, is ready, and the
+        // host's start loads the match.
         [Theory]
         [InlineData(false, "")]
         [InlineData(true, "")]
@@ -366,8 +373,8 @@ namespace Jumpsmash.Tests
             Until(() => Text(Waiting + "SelectCharacter1/TxtName") == "Rival");
         }
 
-        // In the waiting room the host is told when the other player leaves; a player whose host leaves is
-        // told so and goes back to the lobby.
+        // A player whose host leaves the waiting room is told so and goes back to the lobby; a host is told
+        // when the other player leaves.
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
@@ -409,10 +416,15 @@ namespace Jumpsmash.Tests
         [InlineData(true, "MultiplayerLobbyScene")]
         public void LosingTheOnlineServiceAlertsAndGoesBack(bool inWaitingRoom, string back)
         {
-            OpenLobby(GameMode.ONLINE);
-            if (inWaitingRoom) CreateRoom("Court One", string.Empty);
-            Until(() => PhotonNetwork.GetRoomList().Length == (inWaitingRoom ? 1 : 0) && PhotonNetwork.GetPing() >= 0);
-            Driver.Wait(1f);
+            if (inWaitingRoom)
+            {
+                OpenLobby(GameMode.ONLINE);
+                CreateRoom("Court One", string.Empty);
+            }
+            else
+            {
+                HostedByPeer(true, string.Empty);
+            }
             PhotonRelay.Stop();
             Until(() => Text("AlertPopUpBox/Text") == "Failed to connect to the server.");
             Driver.Click("AlertMessage(Clone)/btn_1");
