@@ -23,14 +23,14 @@ namespace Host.Scenes
             Controller(controller.AddComponent<GameController>());
         }
 
-        // Everything of a match scene but the game controller's object.
-        public static void Match()
+        // Everything of a match scene but the game controller's object (the tutorial has no info board).
+        public static void Match(bool infoBoard = true)
         {
             Cameras();
             Host.Build.Object("UIAudio").AddComponent<UIAudio>();
             UIController ui = Host.Build.Object("UIController").AddComponent<UIController>();
             Ui(ui);
-            InfoBoard(ui);
+            if (infoBoard) InfoBoard(ui);
             Net net = Court();
             Shuttlecock(net);
             Input(Host.Build.Object("InputController").AddComponent<InputController>());

@@ -339,6 +339,8 @@ public class TutorialController : MonoBehaviour
                     isValid = false; 
                 if(_swipeCount == 4)
                     isValid = false; 
+                if(isValid)
+                    Time.timeScale = 1f; 
             break;
             default :
             Debug.Log("TutorialController : Please enter valid tutorial type");

@@ -405,6 +405,7 @@ public class InputController : MonoBehaviour
 						this.canSwipe = false;
 					} else if (this.swipeDataList.Count == i) {
 						this.swipeDataList.Add (new SwipeData (touch.position));
+						this.swipeDataList [i].SetSwipeDuration (Time.time);
 					}
 					break;
 
