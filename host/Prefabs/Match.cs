@@ -1,4 +1,4 @@
-// Prefab data of the match: the characters (the preset AI_01..AI_32 and the player's models), the
+// Prefab data of the match: the characters (the preset AI_01..AI_40 and the player's models), the
 // stadiums, the serve indicator, the name tag over a character, the effects (blank particles, the
 // ball's thruster) and the cinematics controller that plays behind the info board.
 using UnityEngine;
@@ -13,7 +13,8 @@ namespace Host.Prefabs
         [Prefab("Prefabs/Characters/AI_01"), Prefab("Prefabs/Characters/AI_02"), Prefab("Prefabs/Characters/AI_03"), Prefab("Prefabs/Characters/AI_04"), Prefab("Prefabs/Characters/AI_05"), Prefab("Prefabs/Characters/AI_06"), Prefab("Prefabs/Characters/AI_07"), Prefab("Prefabs/Characters/AI_08"),
          Prefab("Prefabs/Characters/AI_09"), Prefab("Prefabs/Characters/AI_10"), Prefab("Prefabs/Characters/AI_11"), Prefab("Prefabs/Characters/AI_12"), Prefab("Prefabs/Characters/AI_13"), Prefab("Prefabs/Characters/AI_14"), Prefab("Prefabs/Characters/AI_15"), Prefab("Prefabs/Characters/AI_16"),
          Prefab("Prefabs/Characters/AI_17"), Prefab("Prefabs/Characters/AI_18"), Prefab("Prefabs/Characters/AI_19"), Prefab("Prefabs/Characters/AI_20"), Prefab("Prefabs/Characters/AI_21"), Prefab("Prefabs/Characters/AI_22"), Prefab("Prefabs/Characters/AI_23"), Prefab("Prefabs/Characters/AI_24"),
-         Prefab("Prefabs/Characters/AI_25"), Prefab("Prefabs/Characters/AI_26"), Prefab("Prefabs/Characters/AI_27"), Prefab("Prefabs/Characters/AI_28"), Prefab("Prefabs/Characters/AI_29"), Prefab("Prefabs/Characters/AI_30"), Prefab("Prefabs/Characters/AI_31"), Prefab("Prefabs/Characters/AI_32")]
+         Prefab("Prefabs/Characters/AI_25"), Prefab("Prefabs/Characters/AI_26"), Prefab("Prefabs/Characters/AI_27"), Prefab("Prefabs/Characters/AI_28"), Prefab("Prefabs/Characters/AI_29"), Prefab("Prefabs/Characters/AI_30"), Prefab("Prefabs/Characters/AI_31"), Prefab("Prefabs/Characters/AI_32"),
+         Prefab("Prefabs/Characters/AI_33"), Prefab("Prefabs/Characters/AI_34"), Prefab("Prefabs/Characters/AI_35"), Prefab("Prefabs/Characters/AI_36"), Prefab("Prefabs/Characters/AI_37"), Prefab("Prefabs/Characters/AI_38"), Prefab("Prefabs/Characters/AI_39"), Prefab("Prefabs/Characters/AI_40")]
         public static GameObject Character()
         {
             GameObject root = Host.Build.Object("Character");

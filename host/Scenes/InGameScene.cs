@@ -197,7 +197,9 @@ namespace Host.Scenes
             }
 
             GameObject pause = Host.Build.Ui("PauseMenuPanel", root.transform);
-            GameObject banner = Host.Build.Ui("TitleBanner", Host.Build.Ui("PauseMenu", pause.transform).transform);
+            GameObject pauseMenu = Host.Build.Ui("PauseMenu", pause.transform);
+            GameObject banner = Host.Build.Ui("TitleBanner", pauseMenu.transform);
+            Settings(pauseMenu.transform);
             Host.Build.Text("TxtBack", banner.transform, "Resume");
             Host.Build.Button("BtnBack", banner.transform);
             Host.Build.Text("BtnNext", banner.transform, "Main Menu").gameObject.AddComponent<Button>();
@@ -216,6 +218,24 @@ namespace Host.Scenes
             view.scoredText = Host.Build.Text("ScoredText", notice.transform);
             view.scoredText2 = Host.Build.Text("ScoredText2", notice.transform);
             return view;
+        }
+
+        // The pause menu's volume settings: music, effects and audience, each with its value and arrows.
+        private static void Settings(Transform pauseMenu)
+        {
+            GameObject setting = Host.Build.Ui("Setting", pauseMenu);
+            Host.Build.Text("TxtGeneralSetting", Host.Build.Ui("SettingTitle", setting.transform).transform);
+            InGameSettingView view = setting.AddComponent<InGameSettingView>();
+            string[] rows = { "Setting_Music", "Setting_Effect", "Setting_Audience" };
+            for (int i = 0; i < rows.Length; i++)
+            {
+                int id = i;
+                Transform row = Host.Build.Ui(rows[i], setting.transform).transform;
+                Host.Build.Text("Title", row);
+                Host.Build.Text("Toggle", row);
+                Host.Build.Button("ArrowLeft", row, () => view.DecreaseChange(id));
+                Host.Build.Button("ArrowRight", row, () => view.IncreaseChange(id));
+            }
         }
 
         // The information board: pre-game (names, avatars, coin toss), post-game score, match result, earnings.

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Achievement.DailyAchievements;
 using Host;
@@ -108,6 +109,41 @@ namespace Jumpsmash.Tests
             }, 180f);
         }
 
+        // Behind the pre-game board the four players' stand-ins rally without end, each side's two
+        // taking turns, while the cinematic cameras change scene; OK takes them away for the match.
+        [Fact]
+        public void CinematicRallyBehindTheBoardGoesOnWithoutEndAndLeavesForTheMatch()
+        {
+            StartDoubles();
+            string[] players = { "CiPlayer", "CiCoPlayer", "CiOpponent", "CiCoOpponent" };
+            CinematicsGameplayController rally = GameObject.Find("GameController").GetComponent<CinematicsGameplayController>();
+            HashSet<string> hitters = new HashSet<string>();
+            System.Func<string> camera = () => Enumerable.Range(1, 5).Select(n => "CinematicsController/Scene" + n).FirstOrDefault(p => GameObject.Find(p) != null);
+            HashSet<string> cameras = new HashSet<string>();
+            int shots = 0;
+            PlayerType sender = PlayerType.NONE;
+            for (int i = 0; i < 60 * 60; i++)
+            {
+                Engine.Step();
+                cameras.Add(camera());
+                if (rally.GetCurrentSender() == sender) continue;
+                sender = rally.GetCurrentSender();
+                shots++;
+                Vector3 ball = Shuttle.transform.position;
+                hitters.Add(players.OrderBy(n => Vector3.Distance(GameObject.Find(n).transform.position, ball)).First());
+                Assert.Equal(sender == PlayerType.PLAYER, ball.z < 0f);
+            }
+            Assert.True(shots > 30, "shots " + shots);
+            Assert.Equal(players.OrderBy(n => n), hitters.OrderBy(n => n));
+            Assert.Equal(0, Data.player.Score[0] + Data.opponent.Score[0]);
+            Assert.DoesNotContain(null, cameras);
+            Assert.True(cameras.Count > 1);
+            PressOk();
+            ToServe();
+            Assert.All(players, n => Assert.Null(GameObject.Find(n)));
+            Assert.Null(GameObject.Find("CinematicsController"));
+        }
+
         // A side keeps the serve while it wins: the same server changes court; a side that wins the
         // serve back serves from its right court on an even score and its left on an odd one. The
         // human's side wins or loses its serves by the debug keys; the AI's serves go unanswered.
@@ -139,6 +175,46 @@ namespace Jumpsmash.Tests
                 // The right court is +x for the south pair, -x for the north pair.
                 Assert.Equal(score % 2 == 0 == south, x > 0f);
             }
+        }
+
+        // The analytics screen's rows: each item's title and result.
+        private static string[] Rows() => GameObject.Find("Canvas/ScrollArea/ScrollItem").GetComponentsInChildren<Text>()
+            .GroupBy(t => t.transform.parent).Select(g => g.First().text + "=" + g.Last().text).ToArray();
+
+        [Fact]
+        public void WonDoublesMatchLogsItsSessionTheAnalyticsScreenListsItAndDeleteAllClearsIt()
+        {
+            AnalyticController.countEventKeys = null; // as a new run: the logged keys are read from the saved prefs
+            AnalyticController.analyticItemList = null;
+            StartDoubles(11);
+            PressOk();
+            for (int game = 0; game < 2; game++)
+            {
+                ToServe();
+                Data.player.Score[Data.CurrentGameCount] = 10;
+                Data.opponent.Score[Data.CurrentGameCount] = 4;
+                Driver.Key(KeyCode.Q);
+                Driver.Wait(7f);
+            }
+            RunUntil(() => GameObject.Find("ContentBox/Result") != null, 40f);
+            Assert.Equal("Miller/Brooks", Text("ContentBox/Result/Player1Stat/TxtPlayer1Name"));
+            Assert.Equal("2", Text("ContentBox/Result/Player1Stat/TxtPlayer1MatchPoint"));
+            Assert.Equal("1", PlayerPrefs.GetString("SessionCount"));
+            Assert.Equal("1,", PlayerPrefs.GetString("Game_win"));
+            Assert.Contains("Time_totalSeconds", PlayerPrefs.GetString("SessionAnalyticKeys"));
+            PressOk();
+            RunUntilLoaded("LocalAnalyticScene");
+            Driver.Frames(1);
+            string[] rows = Rows();
+            Assert.Equal(new[] { "Count Title=Total", "SessionCount=1", "Session=Average" }, rows.Take(3));
+            Assert.Contains("Game_win=1", rows);
+            Assert.Contains(rows, r => r.StartsWith("Time_totalSeconds="));
+
+            Driver.Click("Canvas/BtnDeleteAll");
+            Assert.False(PlayerPrefs.HasKey("SessionCount"));
+            Assert.False(PlayerPrefs.HasKey("SessionAnalyticKeys"));
+            Driver.Click("Canvas/BtnMainMenu");
+            RunUntilLoaded("MainMenu");
         }
 
         // How to play from the menu: the tutorial's box types each step's text; once typed the step

@@ -582,6 +582,7 @@ public class TutorialGameplayController : GameplayController
     {
         tutorialController.BeginTutorial();
         inputHandler.EnableSwipe();
+        inputHandler.SetIsPlayerInputEnabled(true);
     }
     //--------------------------------------------------------------------------------------
 
