@@ -159,7 +159,7 @@ namespace Host.Scenes
             bar.AddComponent<Animation>().AddClip(new AnimationClip { length = 0.5f }, "SupershotGlowing");
         }
 
-        // The match's canvas: supershot and stamina bars, score, guides, banners, hit rankings, pause.
+        // The match's canvas: supershot and stamina bars, score, guides, banners, hit rankings, pause (with its volume settings).
         public static InGameView Ui(UIController ui)
         {
             GameObject root = Host.Build.Canvas("InGameUi");

@@ -1,6 +1,8 @@
 // Scene data of the developers' test scenes, which no other scene loads (the host starts them with
 // JUMPSMASH_FIRST_SCENE): TestStadium (four stadium sets that its OnGUI buttons switch, with their
-// lightmaps, and two cameras to swap), TestTime (the date and time helpers) and DelegateScript.
+// lightmaps, and two cameras to swap), TestTime (the date and time helpers), DelegateScript and
+// TestAssetBundleManager (its manifest URL is the setting JUMPSMASH_BUNDLE_MANIFEST, as for AssetBundleScene).
+using System;
 using UnityEngine;
 
 namespace Host.Scenes
@@ -27,6 +29,14 @@ namespace Host.Scenes
         public static void Time()
         {
             Host.Build.Object("TestTime").AddComponent<TestTime>();
+        }
+
+        [Scene("TestAssetBundleManager")]
+        public static void AssetBundles()
+        {
+            TestAssetBundleManager test = Host.Build.Object("TestAssetBundleManager").AddComponent<TestAssetBundleManager>();
+            test.url = Environment.GetEnvironmentVariable("JUMPSMASH_BUNDLE_MANIFEST");
+            test.version = 1;
         }
 
         [Scene("DelegateScript")]

@@ -12,7 +12,7 @@ namespace Jumpsmash.Tests
     {
         private static readonly string[] Team = { "Player", "CoPlayer" }, Foes = { "Opponent", "CoOpponent" };
 
-        private GameplayController Gameplay => GameObject.Find("GameController").GetComponent<GameplayController>();
+        private DoubleGameplayController2 Gameplay => GameObject.Find("GameController").GetComponent<DoubleGameplayController2>();
         private Ball Shuttle => GameObject.Find("Ball").GetComponent<Ball>();
         private InputController Input => GameObject.Find("InputController").GetComponent<InputController>();
         private GameData Data => DataManager.Instance.GetGameData();
