@@ -20,6 +20,7 @@ namespace Host
                 data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Jumpsmash");
             }
             Driver.Setup(data);
+            Engine.SeedRandom(Environment.TickCount);
             // The Facebook stand-in's one account that can sign in (none: Facebook login fails).
             IFacebook.FB.SetTestUser(Environment.GetEnvironmentVariable("JUMPSMASH_FACEBOOK_USER"), Environment.GetEnvironmentVariable("JUMPSMASH_FACEBOOK_EMAIL"));
             Engine.SceneLoaded += name => Console.WriteLine("[scene] " + name);

@@ -403,9 +403,16 @@ namespace UnityEngine
             PlayerPrefs.Save();
         }
 
+        /// <summary>Starts Random's sequence anew from a seed (Reset uses 0, so each test sees the same sequence).</summary>
+        public static void SeedRandom(int seed)
+        {
+            Random.Seed(seed);
+        }
+
         /// <summary>Destroys every object and clears the stand-ins' state (for tests).</summary>
         public static void Reset()
         {
+            SeedRandom(0);
             foreach (GameObject go in objects.ToList())
             {
                 if (!go.destroyed && go.transform.parentTransform == null) DestroyNow(go);

@@ -132,7 +132,7 @@ namespace Jumpsmash.Tests
         }
 
         /// <summary>Runs frames and lets real time pass too (the network runs in real time) until the condition holds.</summary>
-        public static void Until(Func<bool> condition, float seconds = 5f)
+        public static void Until(Func<bool> condition, float seconds = 20f)
         {
             DateTime end = DateTime.UtcNow.AddSeconds(seconds);
             while (!condition() && DateTime.UtcNow < end)

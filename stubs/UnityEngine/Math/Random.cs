@@ -5,8 +5,16 @@ namespace UnityEngine
 {
     public static class Random
     {
-        private static readonly System.Random generator = new System.Random();
+        private static System.Random generator = new System.Random();
         private static readonly object gate = new object();
+
+        internal static void Seed(int seed)
+        {
+            lock (gate)
+            {
+                generator = new System.Random(seed);
+            }
+        }
 
         // Uniform in [0, 1], both ends included.
         public static float value
