@@ -13,9 +13,7 @@ namespace Host.Prefabs
         [Prefab("Prefabs/Characters/AI_01"), Prefab("Prefabs/Characters/AI_02"), Prefab("Prefabs/Characters/AI_03"), Prefab("Prefabs/Characters/AI_04"), Prefab("Prefabs/Characters/AI_05"), Prefab("Prefabs/Characters/AI_06"), Prefab("Prefabs/Characters/AI_07"), Prefab("Prefabs/Characters/AI_08"),
          Prefab("Prefabs/Characters/AI_09"), Prefab("Prefabs/Characters/AI_10"), Prefab("Prefabs/Characters/AI_11"), Prefab("Prefabs/Characters/AI_12"), Prefab("Prefabs/Characters/AI_13"), Prefab("Prefabs/Characters/AI_14"), Prefab("Prefabs/Characters/AI_15"), Prefab("Prefabs/Characters/AI_16"),
          Prefab("Prefabs/Characters/AI_17"), Prefab("Prefabs/Characters/AI_18"), Prefab("Prefabs/Characters/AI_19"), Prefab("Prefabs/Characters/AI_20"), Prefab("Prefabs/Characters/AI_21"), Prefab("Prefabs/Characters/AI_22"), Prefab("Prefabs/Characters/AI_23"), Prefab("Prefabs/Characters/AI_24"),
-         Prefab("Prefabs/Characters/AI_25"), Prefab("Prefabs/Characters/AI_26"), Prefab("Prefabs/Characters/AI_27"), Prefab("Prefabs/Characters/AI_28"), Prefab("Prefabs/Characters/AI_29"), Prefab("Prefabs/Characters/AI_30"), Prefab("Prefabs/Characters/AI_31"), Prefab("Prefabs/Characters/AI_32"),
-         Prefab("Prefabs/Characters/Player"), Prefab("Prefabs/Characters/Player_Slim"),
-         Prefab("Prefabs/Characters/Player_Medium"), Prefab("Prefabs/Characters/Player_Large")]
+         Prefab("Prefabs/Characters/AI_25"), Prefab("Prefabs/Characters/AI_26"), Prefab("Prefabs/Characters/AI_27"), Prefab("Prefabs/Characters/AI_28"), Prefab("Prefabs/Characters/AI_29"), Prefab("Prefabs/Characters/AI_30"), Prefab("Prefabs/Characters/AI_31"), Prefab("Prefabs/Characters/AI_32")]
         public static GameObject Character()
         {
             GameObject root = Host.Build.Object("Character");
@@ -27,6 +25,40 @@ namespace Host.Prefabs
             holder.fakeBall.transform.localPosition = new Vector3(-0.308f, 1.067f, 0.437f);
             Host.Build.Object("Racquet", root.transform).AddComponent<MeshRenderer>();
             return root;
+        }
+
+        // The player's own character: a character with the customizable body that CustomizationLoad dresses.
+        [Prefab("Prefabs/Characters/Player"), Prefab("Prefabs/Characters/Player_Slim"),
+         Prefab("Prefabs/Characters/Player_Medium"), Prefab("Prefabs/Characters/Player_Large")]
+        public static GameObject PlayerCharacter()
+        {
+            GameObject root = Character();
+            CustomBody(root);
+            return root;
+        }
+
+        // The customizable body (hairs, heads, skin, jersey, pants, shoes, the racquet in the right hand)
+        // under a model, and its CustomizationLoad.
+        public static CustomizationLoad CustomBody(GameObject model)
+        {
+            Transform body = Host.Build.Object("body_G", Host.Build.Object("mesh_G", Host.Build.Object("geo_G", model.transform).transform).transform).transform;
+            Transform hairs = Host.Build.Object("hair_G", body).transform;
+            Transform heads = Host.Build.Object("head_G", body).transform;
+            for (int i = 1; i <= 4; i++)
+            {
+                Host.Build.Object("hair_" + i, hairs).AddComponent<MeshRenderer>();
+                Host.Build.Object("head", Host.Build.Object("head_" + i, heads).transform).AddComponent<MeshRenderer>();
+            }
+            string[][] parts = { new[] { "hand_G", "L_hand_1", "R_hand_1" }, new[] { "leg_G", "L_leg_1", "R_leg_1" }, new[] { "clothes_G", "jersey_5" }, new[] { "pants_G", "pant_1" }, new[] { "shoes_G", "shoe_1" } };
+            foreach (string[] group in parts)
+            {
+                Transform g = Host.Build.Object(group[0], body).transform;
+                for (int i = 1; i < group.Length; i++) Host.Build.Object(group[i], g).AddComponent<MeshRenderer>();
+            }
+            Transform bone = model.transform;
+            foreach (string name in "skeleton_G/root/back1/back2/back3/back4/back5/back6/R_arm1/R_arm2/R_arm3/R_arm4".Split('/')) bone = Host.Build.Object(name, bone).transform;
+            Host.Build.Object("Racquet_Player", bone).AddComponent<MeshRenderer>();
+            return model.AddComponent<CustomizationLoad>();
         }
 
         [Prefab("Prefabs/Stadiums/Stadium_America"), Prefab("Prefabs/Stadiums/Stadium_China"), Prefab("Prefabs/Stadiums/Stadium_Denmark"), Prefab("Prefabs/Stadiums/Stadium_England"), Prefab("Prefabs/Stadiums/Stadium_France"), Prefab("Prefabs/Stadiums/Stadium_German"),

@@ -1,14 +1,21 @@
 // Scene data of the multiplayer match (InGameMultiplayerScene): the singles match's objects (the match
-// builder of the singles issue) with MultiGameplayController on the GameController object and the
-// match's network side, MultiplayerInGameController (the RPC target, Photon view 1) with its
-// poor-connection icon. Parts adds these to a built singles match; the scene is registered
-// ([Scene("InGameMultiplayerScene")]) once that match builder is in: Parts(its GameController, its canvas).
+// builder's parts) with MultiGameplayController on the GameController object and the match's network
+// side, MultiplayerInGameController (the RPC target, Photon view 1) with its poor-connection icon.
 using UnityEngine;
 
 namespace Host.Scenes
 {
     public static class InGameMultiplayerScene
     {
+        [Scene("InGameMultiplayerScene")]
+        public static void Build()
+        {
+            InGameScene.Match();
+            GameController game = Host.Build.Object("GameController").AddComponent<GameController>();
+            InGameScene.Controller(game);
+            Parts(game, GameObject.Find("InGameUi").transform);
+        }
+
         public static MultiplayerInGameController Parts(GameController game, Transform canvas)
         {
             MultiplayerInGameController network = Host.Build.Object("MultiplayerInGameController").AddComponent<MultiplayerInGameController>();

@@ -125,6 +125,12 @@ public class CameraManager : MonoBehaviour
 
 		yield return new WaitForSeconds(closeUpTime);
 
+		// The wipe runs on while the caller sets up the next rally; its end starts that rally.
+		StartCoroutine(LogoTransition(_onComplete));
+	}
+
+	private IEnumerator LogoTransition(Action _onComplete)
+	{
 		if (logoTransition != null)
 		{
 			logoTransition.SetActive(true);
