@@ -1,8 +1,8 @@
 // Scene data of the multiplayer waiting room (MultiplayerWaitingScene): the title banner with Back,
 // Ready / Start and the waiting text, both players' panels (picture, name, win/lose, stat box, "ready"
-// mark), the match panel (score and stadium), the avatar booths PlayerAvatar1/2; MultiplayerWaitingView
-// and MultiplayerWaitingManager on "MultiplayerWaiting", MultiplayerWaitingRoomController (the RPC
-// target) beside it.
+// mark), the match panel (score and stadium), the avatar booths PlayerAvatar1/2 with their models;
+// MultiplayerWaitingView and MultiplayerWaitingManager on "MultiplayerWaiting",
+// MultiplayerWaitingRoomController (the RPC target) beside it.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -18,8 +18,11 @@ namespace Host.Scenes
             camera.gameObject.tag = "UICamera";
             Host.Build.Object("UIAudio").AddComponent<UIAudio>();
             UIController ui = Host.Build.Object("UIController").AddComponent<UIController>();
-            Host.Build.Object("PlayerAvatar1").AddComponent<PlayerAvatarController>();
-            Host.Build.Object("PlayerAvatar2").AddComponent<PlayerAvatarController>();
+            foreach (string booth in new[] { "PlayerAvatar1", "PlayerAvatar2" })
+            {
+                GameObject avatar = Host.Build.Object(booth);
+                avatar.AddComponent<PlayerAvatarController>().avatarModel = Prefabs.Match.CustomBody(Host.Build.Object("AvatarModel", avatar.transform));
+            }
 
             GameObject root = Host.Build.Canvas("MultiplayerWaiting");
             MultiplayerWaitingView view = root.AddComponent<MultiplayerWaitingView>();

@@ -143,7 +143,7 @@ namespace Jumpsmash.Tests
             Data.player.Score[0] = player;
             Data.opponent.Score[0] = opponent;
             Driver.Key(KeyCode.Q);
-            Driver.Wait(5f);
+            Driver.Wait(1f);
             Assert.Equal(winning, Data.WinningScore);
             Assert.Equal(0, Data.CurrentGameCount);
             Assert.Equal((player + 1).ToString(), Text("InGameUi/ScoreDisplay/Player1Score1"));

@@ -16,7 +16,7 @@ namespace Jumpsmash.Tests
     public class PeerRoom : MonoBehaviour
     {
         public readonly List<string> Calls = new List<string>();
-        public string Data = "0,Rival,Rival,Rival,JAPAN,0,0|40,35,50,0,0,0|2,1,1,1,1|200,300,400,100|3,1";
+        public string Data = "0,Player,Rival,Rival,JAPAN,0,0|40,35,50,0,0,0|2,3,2,4,1|200,300,400,100|3,1";
         public int Id;
         public bool InLobby, InRoom;
 
@@ -44,6 +44,50 @@ namespace Jumpsmash.Tests
         private void OnConnectedToMaster() { InLobby = true; }
 
         private void OnJoinedRoom() { InRoom = true; }
+    }
+
+    /// <summary>The other player's side of the match in a multiplayer test: the RPC target named and numbered
+    /// as the game's MultiplayerInGameController. It reports each event the game reports, as the other game
+    /// does when its own shuttle gets there (unless Silent), records what the game sends, and hits.</summary>
+    public class PeerMatch : MonoBehaviour
+    {
+        public readonly List<string> Calls = new List<string>();
+        public int Id = 2, Phrase;
+        public bool Silent;
+        public Peer Player;
+        public Vector3 Target;
+
+        [RPC] private void OnSyncEvent(int id, int type)
+        {
+            Calls.Add("OnSyncEvent " + id + " " + (MultiplayerEventType)type);
+            if (id == Id || Silent) return;
+            if (type == (int)MultiplayerEventType.PLAYERSTATE) Phrase++;
+            Send("OnSyncEvent", Id, type);
+        }
+
+        [RPC] private void NetworkMessages(string text) { }
+        [RPC] private void NetworkPresetStarter(int starter) { }
+        [RPC] private void NetworkPresetPlayerType() { }
+        [RPC] private void NetworkStartGame() { Calls.Add("NetworkStartGame"); }
+        [RPC] private void NetworkSwipeComplete(int phrase, Vector3 target, Vector3 launch, int type, bool canSave) { Calls.Add("NetworkSwipeComplete"); Target = target; }
+        [RPC] private void NetworkSupershot(Vector3 target, Vector3 launch, int type, bool attack, int height) { Calls.Add("NetworkSupershot"); Target = target; }
+        [RPC] private void NetworkChangePlayerState(int hitter, int sender) { }
+        [RPC] private void NetworkTouchGround() { }
+        [RPC] private void NetworkRoundOver(int winner) { Calls.Add("NetworkRoundOver " + winner); }
+        [RPC] private void NetworkAreaChecker() { }
+        [RPC] private void NetworkHitNet() { }
+        [RPC] private void NetworkCrossUnderNet() { }
+
+        public void Send(string method, params object[] args)
+        {
+            Peer.Send(gameObject, method, RPCMode.Others, PhotonTargets.Others, args);
+        }
+
+        // The other player's stroke (or serve) from where the shuttle comes down on its side, to the target.
+        public void Hit(Vector3 target, Vector3 from)
+        {
+            Send("NetworkSwipeComplete", Phrase, target, new Vector3(from.x, 1.1f, from.z), (int)Ball.MovementType.Clear, true);
+        }
     }
 
     /// <summary>The other player, in this process: a LAN lobby and its own network side (NetworkScope),
@@ -274,6 +318,12 @@ namespace Jumpsmash.Tests
             Assert.Equal("W 3 / L 1", Text(Waiting + "SelectCharacter2/TxtWinLose"));
             Until(() => Text(Waiting + "SelectCharacter2/StatBox/TxtAccuracyValue") == "50");
             Assert.True(GameObject.Find(Waiting + "SelectCharacter2/Image").activeSelf);
+            // The booths' models wear each player's look: here the other player's hair 3 (red) and head 4.
+            Transform model = GameObject.Find("PlayerAvatar2/AvatarModel/geo_G/mesh_G/body_G").transform;
+            Assert.Equal(new[] { false, false, true, false }, model.Find("hair_G").Cast<Transform>().Select(t => t.gameObject.activeSelf));
+            Assert.True(model.Find("head_G/head_4").gameObject.activeSelf);
+            Assert.Equal(new Color(1f, 0f, 0f, 1f), model.Find("hair_G/hair_3").GetComponent<Renderer>().material.color);
+            Assert.NotNull(GameObject.Find("PlayerAvatar1/AvatarModel/geo_G/mesh_G/body_G/hair_G/hair_1"));
             Assert.Contains("NetworkPresetPlayerModel 1", peer.Room.Calls);
 
             Driver.Click(Waiting + "TitleBanner/BtnNext");
@@ -429,6 +479,147 @@ namespace Jumpsmash.Tests
             Until(() => Text("AlertPopUpBox/Text") == "Failed to connect to the server.");
             Driver.Click("AlertMessage(Clone)/btn_1");
             RunUntilLoaded(back);
+            Driver.Wait(1f);
+        }
+
+        private static MultiGameplayController Gameplay => GameObject.Find("GameController").GetComponent<MultiGameplayController>();
+        private static Ball Shuttle => GameObject.Find("Ball").GetComponent<Ball>();
+        private static InputController Input => GameObject.Find("InputController").GetComponent<InputController>();
+
+        // Runs frames, letting the network deliver between them, until the condition holds (at most the game seconds).
+        private static void Play(Func<bool> done, float seconds)
+        {
+            for (int i = 0; i < seconds * 60 && !done(); i++)
+            {
+                Engine.Step();
+                Thread.Sleep(1);
+            }
+            Assert.True(done(), string.Join(" | ", Driver.Screen()));
+        }
+
+        // The game hosts, the other player joins; both are ready, the host starts, both tap the board's OK.
+        private PeerMatch ToMatch(bool online)
+        {
+            Peer peer = PeerJoinsGameRoom(online);
+            GameObject side = new GameObject("MultiplayerInGameController");
+            UnityEngine.Object.DontDestroyOnLoad(side);
+            peer.Scope.Add(side);
+            if (online) side.AddComponent<PhotonView>().viewID = 1;
+            else side.AddComponent<NetworkView>();
+            PeerMatch match = side.AddComponent<PeerMatch>();
+            match.Player = peer;
+            Driver.Click(Waiting + "TitleBanner/BtnNext");
+            Peer.Send(peer.Root, "OnSyncEvent", RPCMode.All, PhotonTargets.All, 2, (int)MultiplayerEventType.LOADGAME);
+            Until(() => Text(Waiting + "TitleBanner/TxtNext") == "Start");
+            Driver.Click(Waiting + "TitleBanner/BtnNext");
+            RunUntilLoaded("InGameMultiplayerScene");
+            Play(() =>
+            {
+                GameObject ok = GameObject.Find("InformationBoard/InfoButton");
+                return ok != null && ok.transform.localScale.x > 0.99f && !LeanTween.isTweening(ok);
+            }, 20f);
+            Driver.Click("InformationBoard/InfoButton");
+            Play(() => match.Calls.Contains("NetworkStartGame") && Gameplay.GetCurrentHitter() != PlayerType.NONE, 10f);
+            return match;
+        }
+
+        private bool GamesTurn => Gameplay.GetCurrentHitter() == PlayerType.PLAYER && Input.GetEnableSwipe() && Input.GetIsPlayerInputEnabled();
+
+        // The first stroke of the match: the game's serve (a swipe), or the other player's serve that comes over.
+        private void Serve(PeerMatch peer)
+        {
+            if (Gameplay.GetCurrentHitter() == PlayerType.PLAYER)
+            {
+                Play(() => GamesTurn, 5f);
+                Driver.Swipe(new Vector2(640, 150), new Vector2(700, 450));
+                Play(() => peer.Calls.Contains("NetworkSwipeComplete"), 5f);
+            }
+            else
+            {
+                Play(() => Gameplay.GetIsServing(), 5f);
+                peer.Hit(new Vector3(0.5f, 0f, -4.5f), GameObject.Find("Opponent").transform.position);
+                Play(() => Shuttle.CurrentMovementType != Ball.MovementType.None, 5f);
+                Assert.Equal(new Vector3(0.5f, 0f, -4.5f), Shuttle.GetTargetPosition());
+            }
+        }
+
+        // The serve reaches the other side; the shuttle lands on both, the host (the game) decides the point
+        // and both show it.
+        [Fact]
+        public void TheServeReachesTheOtherSideAndTheHostsPointShowsOnBoth()
+        {
+            PeerMatch peer = ToMatch(false);
+            PlayerType server = Gameplay.GetCurrentHitter();
+            Serve(peer);
+            Play(() => peer.Calls.Any(c => c.StartsWith("NetworkRoundOver")), 20f);
+            int winner = int.Parse(peer.Calls.First(c => c.StartsWith("NetworkRoundOver")).Split(' ')[1]);
+            Assert.Equal("1", Text("InGameUi/ScoreDisplay/Player" + winner + "Score1"));
+            Assert.Equal("0", Text("InGameUi/ScoreDisplay/Player" + (3 - winner) + "Score1"));
+        }
+
+        // The shuttle flies at the side's player, over the net.
+        private bool ComingAt(PlayerType side)
+        {
+            float sign = side == PlayerType.PLAYER ? -1f : 1f;
+            return Gameplay.GetCurrentHitter() == side && !Gameplay.GetIsServing() && Shuttle.CurrentMovementType != Ball.MovementType.None
+                && Shuttle.transform.position.z * sign > 0.5f && Shuttle.GetTargetPosition().z * sign > 0f;
+        }
+
+        // In a rally each side's supershot reaches the other: the other player's is struck here at its
+        // target, the game's own (a two-finger swipe with a full bar) is sent over.
+        [Fact]
+        public void SupershotsReachTheOtherSide()
+        {
+            PeerMatch peer = ToMatch(true);
+            Serve(peer);
+            Play(() => ComingAt(PlayerType.PLAYER2) || (ComingAt(PlayerType.PLAYER) && GamesTurn), 10f);
+            if (!ComingAt(PlayerType.PLAYER2)) Driver.Swipe(new Vector2(640, 150), new Vector2(700, 450));
+            Play(() => ComingAt(PlayerType.PLAYER2), 10f);
+            Vector3 at = Shuttle.transform.position;
+            Vector3 target = new Vector3(-1f, 0f, -5f);
+            peer.Send("NetworkSupershot", target, new Vector3(at.x, 2.5f, at.z), (int)Ball.MovementType.BackSmash, true, 1);
+            Play(() => Shuttle.GetComponent<SuperShot>().IsAttack, 2f);
+            Play(() => Shuttle.CurrentMovementType == Ball.MovementType.BackSmash && Shuttle.GetTargetPosition() == target, 10f);
+
+            GameObject.Find("Player").GetComponent<CharDataHolder>().SuperShot.Increment(100f);
+            Play(() => ComingAt(PlayerType.PLAYER) && GamesTurn, 10f);
+            Driver.Swipe(new Vector2(600, 150), new Vector2(600, 450), new Vector2(680, 150), new Vector2(680, 450));
+            Play(() => peer.Calls.Contains("NetworkSupershot"), 5f);
+            Assert.True(peer.Target.z > 0f);
+        }
+
+        private bool PoorConnection => GameObject.Find("InGameUi/PoorConnection") != null;
+
+        // After the game's stroke nothing comes from the other side: the poor-connection icon at 1.8 s (gone
+        // when a message comes), the waiting dialog at 30 s; the other player has left: at 45 s the match
+        // ends with the message and goes back to the lobby. The timers run on the game's frames.
+        [Fact]
+        public void SilenceShowsTheIconThenTheWaitingDialogAndALeftPlayerEndsTheMatch()
+        {
+            PeerMatch peer = ToMatch(false);
+            if (Gameplay.GetCurrentHitter() == PlayerType.PLAYER2)
+            {
+                Serve(peer);
+                Play(() => ComingAt(PlayerType.PLAYER) && GamesTurn, 10f);
+            }
+            Play(() => GamesTurn, 5f);
+            Assert.False(PoorConnection);
+            peer.Silent = true;
+            Driver.Swipe(new Vector2(640, 150), new Vector2(700, 450));
+            Play(() => PoorConnection, 2.5f);
+            peer.Send("OnSyncEvent", 2, (int)MultiplayerEventType.HITBALL);
+            Play(() => !PoorConnection, 1f);
+
+            Driver.Wait(29.5f);
+            Assert.Null(GameObject.Find("DialogPopUpBox/Text"));
+            Driver.Wait(1f);
+            Assert.Equal("Waiting for the other player...", Text("DialogPopUpBox/Text"));
+            peer.Player.Lan.CancelRoom();
+            peer.Player.Do(Network.Disconnect);
+            Driver.Wait(15f);
+            Assert.Equal("The connection to the other player was lost.", Text("DialogPopUpBox/Text"));
+            Driver.Click("DialogMessage(Clone)/btn_1");
+            RunUntilLoaded("MultiplayerLobbyScene");
             Driver.Wait(1f);
         }
     }
