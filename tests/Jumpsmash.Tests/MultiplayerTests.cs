@@ -549,7 +549,6 @@ namespace Jumpsmash.Tests
         public void TheServeReachesTheOtherSideAndTheHostsPointShowsOnBoth()
         {
             PeerMatch peer = ToMatch(false);
-            PlayerType server = Gameplay.GetCurrentHitter();
             Serve(peer);
             Play(() => peer.Calls.Any(c => c.StartsWith("NetworkRoundOver")), 20f);
             int winner = int.Parse(peer.Calls.First(c => c.StartsWith("NetworkRoundOver")).Split(' ')[1]);
