@@ -28,15 +28,23 @@ namespace Host.Prefabs
             return root;
         }
 
-        // The player's own character: a character with its customisable model (hairs, heads, skin,
-        // clothes, the racquet in the right hand) that CustomizationLoad dresses.
+        // The player's own character: a character with the customizable body that CustomizationLoad dresses.
         [Prefab("Prefabs/Characters/Player"), Prefab("Prefabs/Characters/Player_Slim"),
          Prefab("Prefabs/Characters/Player_Medium"), Prefab("Prefabs/Characters/Player_Large")]
         public static GameObject PlayerCharacter()
         {
             GameObject root = Character();
-            Transform body = Host.Build.Object("body_G", Host.Build.Object("mesh_G", Host.Build.Object("geo_G", root.transform).transform).transform).transform;
-            Transform hairs = Host.Build.Object("hair_G", body).transform, heads = Host.Build.Object("head_G", body).transform;
+            CustomBody(root);
+            return root;
+        }
+
+        // The customizable body (hairs, heads, skin, jersey, pants, shoes, the racquet in the right hand)
+        // under a model, and its CustomizationLoad.
+        public static CustomizationLoad CustomBody(GameObject model)
+        {
+            Transform body = Host.Build.Object("body_G", Host.Build.Object("mesh_G", Host.Build.Object("geo_G", model.transform).transform).transform).transform;
+            Transform hairs = Host.Build.Object("hair_G", body).transform;
+            Transform heads = Host.Build.Object("head_G", body).transform;
             for (int i = 1; i <= 4; i++)
             {
                 Host.Build.Object("hair_" + i, hairs).AddComponent<MeshRenderer>();
@@ -48,11 +56,10 @@ namespace Host.Prefabs
                 Transform g = Host.Build.Object(group[0], body).transform;
                 for (int i = 1; i < group.Length; i++) Host.Build.Object(group[i], g).AddComponent<MeshRenderer>();
             }
-            Transform bone = root.transform;
+            Transform bone = model.transform;
             foreach (string name in "skeleton_G/root/back1/back2/back3/back4/back5/back6/R_arm1/R_arm2/R_arm3/R_arm4".Split('/')) bone = Host.Build.Object(name, bone).transform;
             Host.Build.Object("Racquet_Player", bone).AddComponent<MeshRenderer>();
-            root.AddComponent<CustomizationLoad>();
-            return root;
+            return model.AddComponent<CustomizationLoad>();
         }
 
         [Prefab("Prefabs/Stadiums/Stadium_America"), Prefab("Prefabs/Stadiums/Stadium_China"), Prefab("Prefabs/Stadiums/Stadium_Denmark"), Prefab("Prefabs/Stadiums/Stadium_England"), Prefab("Prefabs/Stadiums/Stadium_France"), Prefab("Prefabs/Stadiums/Stadium_German"),
