@@ -43,6 +43,14 @@ namespace Host
             return button;
         }
 
+        // The scene's UI camera, which the game finds by its tag.
+        public static Camera UiCamera()
+        {
+            GameObject go = Object("UICamera");
+            go.tag = "UICamera";
+            return go.AddComponent<Camera>();
+        }
+
         // A canvas root drawn by the UI camera.
         public static GameObject Canvas(string name)
         {

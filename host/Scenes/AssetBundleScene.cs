@@ -11,8 +11,7 @@ namespace Host.Scenes
         [Scene("AssetBundleScene")]
         public static void Build()
         {
-            Camera camera = Host.Build.Object("UICamera").AddComponent<Camera>();
-            camera.gameObject.tag = "UICamera";
+            Host.Build.UiCamera();
             Host.Build.Object("UIAudio").AddComponent<UIAudio>();
 
             GameObject canvas = Host.Build.Canvas("Canvas");

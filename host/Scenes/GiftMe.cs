@@ -11,8 +11,7 @@ namespace Host.Scenes
         [Scene("GiftMe")]
         public static void Build()
         {
-            Camera camera = Host.Build.Object("UICamera").AddComponent<Camera>();
-            camera.gameObject.tag = "UICamera";
+            Host.Build.UiCamera();
             Host.Build.Object("UIAudio").AddComponent<UIAudio>();
 
             Transform main = Host.Build.Canvas("GiftMeMainUi").transform;

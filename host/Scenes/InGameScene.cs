@@ -65,7 +65,7 @@ namespace Host.Scenes
             game.transform.position = new Vector3(0f, 6f, -13f);
             game.transform.rotation = Quaternion.Euler(20f, 0f, 0f);
             Host.Build.Object("CloseUpCamera").AddComponent<Camera>();
-            Host.Build.Object("UICamera").AddComponent<Camera>().gameObject.tag = "UICamera";
+            Host.Build.UiCamera();
             Host.Build.Object("CameraManager").AddComponent<CameraManager>();
         }
 

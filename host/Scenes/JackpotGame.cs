@@ -9,8 +9,7 @@ namespace Host.Scenes
         [Scene("JackpotGame")]
         public static void Build()
         {
-            Camera camera = Host.Build.Object("UICamera").AddComponent<Camera>();
-            camera.gameObject.tag = "UICamera";
+            Host.Build.UiCamera();
             Host.Build.Canvas("JackpotCanvas");
         }
     }

@@ -10,8 +10,7 @@ namespace Host.Scenes
         [Scene("LoadingScene")]
         public static void Build()
         {
-            Camera camera = Host.Build.Object("UICamera").AddComponent<Camera>();
-            camera.gameObject.tag = "UICamera";
+            Host.Build.UiCamera();
 
             GameObject canvas = Host.Build.Canvas("Canvas");
             Host.Build.Image("Loading", canvas.transform);

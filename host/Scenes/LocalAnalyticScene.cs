@@ -9,7 +9,7 @@ namespace Host.Scenes
         [Scene("LocalAnalyticScene")]
         public static void Build()
         {
-            Host.Build.Object("UICamera").AddComponent<Camera>().gameObject.tag = "UICamera";
+            Host.Build.UiCamera();
             GameObject canvas = Host.Build.Canvas("Canvas");
             Host.Build.Ui("ScrollItem", Host.Build.Ui("ScrollArea", canvas.transform).transform);
             AnalyticResult result = canvas.AddComponent<AnalyticResult>();

@@ -14,8 +14,7 @@ namespace Host.Scenes
         [Scene("MainMenu")]
         public static void Build()
         {
-            Camera camera = Host.Build.Object("UICamera").AddComponent<Camera>();
-            camera.gameObject.tag = "UICamera";
+            Host.Build.UiCamera();
             Host.Build.Object("UIAudio").AddComponent<UIAudio>();
             MusicPlayer();
             Menu();

@@ -14,8 +14,7 @@ namespace Host.Scenes
         [Scene("MultiplayerWaitingScene")]
         public static void Build()
         {
-            Camera camera = Host.Build.Object("UICamera").AddComponent<Camera>();
-            camera.gameObject.tag = "UICamera";
+            Host.Build.UiCamera();
             Host.Build.Object("UIAudio").AddComponent<UIAudio>();
             UIController ui = Host.Build.Object("UIController").AddComponent<UIController>();
             foreach (string booth in new[] { "PlayerAvatar1", "PlayerAvatar2" })

@@ -13,8 +13,7 @@ namespace Host.Scenes
         [Scene("SelectionScene")]
         public static void Build()
         {
-            Camera camera = Host.Build.Object("UICamera").AddComponent<Camera>();
-            camera.gameObject.tag = "UICamera";
+            Host.Build.UiCamera();
             Host.Build.Object("UIAudio").AddComponent<UIAudio>();
             UIController ui = Host.Build.Object("UIController").AddComponent<UIController>();
 

@@ -24,8 +24,7 @@ namespace Host.Scenes
         [Scene("StartScene")]
         public static void Build()
         {
-            Camera camera = Host.Build.Object("UICamera").AddComponent<Camera>();
-            camera.gameObject.tag = "UICamera";
+            Host.Build.UiCamera();
 
             GameObject splash = Host.Build.Canvas("SplashScreen");
             Animation animation = splash.AddComponent<Animation>();

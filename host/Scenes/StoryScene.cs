@@ -10,8 +10,7 @@ namespace Host.Scenes
         [Scene("StoryScene")]
         public static void Build()
         {
-            Camera camera = Host.Build.Object("UICamera").AddComponent<Camera>();
-            camera.gameObject.tag = "UICamera";
+            Host.Build.UiCamera();
 
             GameObject canvas = Host.Build.Canvas("StoryCanvas");
             Host.Build.Image("CharacterImg", canvas.transform);

@@ -24,8 +24,7 @@ namespace Host.Scenes
         [Scene("Tournament")]
         public static void Build()
         {
-            Camera camera = Host.Build.Object("UICamera").AddComponent<Camera>();
-            camera.gameObject.tag = "UICamera";
+            Host.Build.UiCamera();
             Host.Build.Object("UIAudio").AddComponent<UIAudio>();
             Host.Build.Object("PlayerAvatar").AddComponent<PlayerAvatarController>();
 
