@@ -93,10 +93,6 @@ namespace Host.Scenes
             view.rankingList = (RectTransform)Host.Build.Ui("RankingList", rankingBase.transform).transform;
             view.rankingListPrefab = (RectTransform)Resources.Load<GameObject>("Prefabs/Ui/Tournament/RankingRow").transform;
 
-            GameObject jsPlus = Panel("JSPlus", canvas.transform);
-            jsPlus.AddComponent<JSShopView>();
-            Host.Build.Object("JSShopManager").AddComponent<JSShopManager>();
-
             model.tournamentListUI = list;
             model.informationUI = info;
             model.competitorUI = competitor;
@@ -108,9 +104,9 @@ namespace Host.Scenes
                 new TempUISystem("Tournament List", list.GetComponent<UISystem>(), TransitionType.SLIDE, LeanTweenType.easeOutQuad),
                 new TempUISystem("Tournament Info", info.GetComponent<UISystem>(), TransitionType.SLIDE, LeanTweenType.easeOutQuad),
                 new TempUISystem("Tournament Competitor", competitor.GetComponent<UISystem>(), TransitionType.SLIDE, LeanTweenType.easeOutQuad),
-                new TempUISystem("Ranking", ranking.GetComponent<UISystem>(), TransitionType.SLIDE, LeanTweenType.easeOutQuad),
-                new TempUISystem("JSPlusPanel", jsPlus.GetComponent<UISystem>(), TransitionType.POP, LeanTweenType.easeOutQuad)
+                new TempUISystem("Ranking", ranking.GetComponent<UISystem>(), TransitionType.SLIDE, LeanTweenType.easeOutQuad)
             };
+            Host.Prefabs.JSPlusShop.Add(canvas.transform, controller);
         }
     }
 }
