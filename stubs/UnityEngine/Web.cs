@@ -10,8 +10,9 @@
 //      "Court": {"prefab": "Prefabs/Court"}, "Logo": {}}
 // A ScriptableObject asset is read like a Resources .json (its "$type" and fields); a GameObject
 // is the prefab the host registered under "prefab" (or the asset's name); any other type is a
-// blank placeholder named after the asset. Ping answers only for 127.0.0.1 and localhost: any
-// other address is never pinged (nothing leaves this machine) and stays unanswered.
+// blank placeholder named after the asset. Ping pings the host named by the setting
+// JUMPSMASH_PING_HOST (default 127.0.0.1, loopback only) whatever address the game names, so nothing
+// leaves this machine; like WWW's, a frame waits for its answer up to the frame's own length.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -203,7 +204,7 @@ namespace UnityEngine
 
         public static bool IsVersionCached(string url, int version)
         {
-            return File.Exists(FileFor(url, version));
+            return url != null && File.Exists(FileFor(url, version));
         }
 
         public static bool CleanCache()
@@ -298,14 +299,14 @@ namespace UnityEngine
 
         public Ping(string address)
         {
-            if (address != "127.0.0.1" && !string.Equals(address, "localhost", StringComparison.OrdinalIgnoreCase)) return;
+            System.Net.IPAddress host = NetWire.Loopback(NetWire.Setting("JUMPSMASH_PING_HOST", "127.0.0.1"));
             Task<bool> send = Task.Run(() =>
             {
                 try
                 {
                     using (System.Net.NetworkInformation.Ping ping = new System.Net.NetworkInformation.Ping())
                     {
-                        return ping.Send(address, 1000).Status == System.Net.NetworkInformation.IPStatus.Success;
+                        return ping.Send(host, 1000).Status == System.Net.NetworkInformation.IPStatus.Success;
                     }
                 }
                 catch (Exception)
@@ -321,7 +322,7 @@ namespace UnityEngine
             return reset =>
             {
                 if (reset) return;
-                if (!send.IsCompleted) Pending.Keep(Poll(send));
+                if (!SpinWait.SpinUntil(() => send.IsCompleted, (int)(Engine.FrameTime * 1000f) + 1)) Pending.Keep(Poll(send));
                 else answered = send.Result;
             };
         }

@@ -105,6 +105,17 @@ namespace Jumpsmash.Tests
             Assert.True(Caching.IsVersionCached(Crowd, 1));
         }
 
+        [Fact]
+        public void InternetCheckerPingsThePingHostAndFindsTheConnection()
+        {
+            bool? found = null;
+            AssetBundleManager.OnPingSuccess = () => found = true;
+            AssetBundleManager.OnPingFail = () => found = false;
+            Build.Object("Runner").AddComponent<MonoBehaviour>().StartCoroutine(AssetBundleManager.InternetChecker(true));
+            for (int i = 0; i < 600 && found == null; i++) Engine.Step();
+            Assert.True(found);
+        }
+
         [Theory]
         [InlineData("nothere.xml")]
         [InlineData("missing.xml")]
