@@ -139,7 +139,7 @@ namespace Galretix.Framework.Network {
 				hostedRoom = room;
 				hostedClosed = false;
 				joinListener = joins;
-				announcer = new UdpClient(AddressFamily.InterNetwork);
+				announcer = new UdpClient(new IPEndPoint(address, 0));
 			}
 			Thread accept = new Thread(() => AcceptJoins(joins, room));
 			accept.IsBackground = true;
