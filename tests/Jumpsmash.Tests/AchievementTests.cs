@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Achievement.DailyAchievements;
 using Host;
+using Store;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -144,7 +145,9 @@ namespace Jumpsmash.Tests
             Func<bool> drawsPremium = () => Enumerable.Range(0, 30).Any(i => DailyAchievementManager.Instance.GenerateRandomAchievement().Keys
                 .Any(id => DailyAchievementManager.Instance.GetAchievementData(id).availability == "Premium"));
             Assert.False(drawsPremium());
-            PlayerDataManager.Instance.FullGameUnlock = true;
+            PlatformStore.MarkPaid("jumpsmash15.fullgame");
+            InAppPurchaseManager.Instance.OnUnlockFullGame();
+            Driver.Wait(1f);
             Assert.True(drawsPremium());
         }
     }
