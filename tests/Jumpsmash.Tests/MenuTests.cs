@@ -65,6 +65,18 @@ namespace Jumpsmash.Tests
             Assert.Equal(400f, glow.localPosition.x, 1);
         }
 
+        [Fact]
+        public void AfterASwipeToPlayItsButtonsOpenTheirSubMenu()
+        {
+            ToHome();
+            Driver.Drag("MainMenuScroll", -700f, 0f);
+            Driver.Wait(1f);
+            Driver.Click("PlayMenu/BtnExhibition");
+            Driver.Wait(2f);
+            Assert.Null(GameObject.Find("TipBox"));
+            Assert.True(Ui.CheckIsActive("ExhibitionSubIn"));
+        }
+
         [Theory]
         [InlineData("PlayMenu/BtnExhibition", "ExhibitionSelection/BtnBigRight", false, "SelectionScene", GameType.SINGLE, GameMode.EXHIBITION)]
         [InlineData("HomeMenu/BtnExhibition", "ExhibitionSelection/BtnBigLeft", false, "SelectionScene", GameType.DOUBLE, GameMode.EXHIBITION)]

@@ -173,6 +173,7 @@ public class MainMenuManager : MonoBehaviour
         snappingTool.AssignValue (maxPages, mainMenuView.mainMenuScrollObject.GetComponent<RectTransform>().rect.width, (int)mainMenuSnappingOffset);
         snappingTool.StartSnapping ((int)mainMenuView.mainMenuScrollObject.GetComponent<RectTransform>().transform.localPosition.x, mainMenuView.mainMenuScrollObject);
         mainMenuGrid = snappingTool.GetSelectedGrid ();
+        mainMenuSub = (MainMenuSub)mainMenuGrid;
 
         //Second Update
         snappingTool.AssignValue (maxPages, mainMenuView.mainMenubar.GetComponent<RectTransform>().rect.width/maxPages, (int)menuBarSnappingOffset);
