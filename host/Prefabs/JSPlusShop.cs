@@ -1,6 +1,7 @@
-// Scene data of the JS+ shop (the tournament's pre-match shop of supershot and energy-drink charges): the
-// "JSPlus" panel (JSShopView; its item buttons, select marks and animators are the view's placeholders), its
-// two buy buttons, "JSShopManager", and the panel's "JSPlusPanel" entry in the scene's UIController.
+// Scene data of the JS+ shop (the tournament's and the exhibition's pre-match shop of supershot and
+// energy-drink charges): the "JSPlus" panel (JSShopView; its item buttons, select marks and animators are the
+// view's placeholders), its two buy buttons, "JSShopManager", and the panel's "JSPlusPanel" entry in the
+// scene's UIController.
 // The builder of a scene that holds the shop calls Add.
 using UnityEngine;
 

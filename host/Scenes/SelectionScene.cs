@@ -1,7 +1,8 @@
 // Scene data of the exhibition selection screen (SelectionScene): the player's and the opponent's
 // character panels with their stat boxes, the stadium and score panel, the three choice grids and the
-// panels' transitions; SelectionView and SelectionController on the screen's root. The view's texts,
-// buttons and avatars are its placeholders (children of "Selection" named after its fields).
+// panels' transitions; SelectionView and SelectionController on the screen's root; the JS+ shop (the step
+// before the match). The view's texts, buttons and avatars are its placeholders (children of "Selection"
+// named after its fields).
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -28,6 +29,7 @@ namespace Host.Scenes
             UISystem opponentGrid = Grid("OpponentSelection", root.transform, out view.opponentSelectionUI);
             UISystem stadiumGrid = Grid("StadiumSelection", root.transform, out view.stadiumSelectionUI);
             root.AddComponent<SelectionController>();
+            Host.Prefabs.JSPlusShop.Add(root.transform, ui);
 
             foreach (string name in new[] { "SelectionIn", "SelectionOut", "SelectionAllIn", "SelectionAllOut" })
             {

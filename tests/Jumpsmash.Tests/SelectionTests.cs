@@ -26,13 +26,20 @@ namespace Jumpsmash.Tests
             Driver.Wait(1.2f);
         }
 
-        // Next starts the match: the loading screen comes up for the match scene.
+        // Next shows the JS+ step, whose Start starts the match: the loading screen comes up for the match scene.
         private void StartMatch(string matchScene)
         {
+            Driver.Click("Selection/nextButton");
+            Driver.Wait(2f);
             Driver.Click("Selection/nextButton");
             RunUntilLoaded("LoadingScene");
             Assert.Equal(matchScene, SceneManager.GetInstance().GetNextLevel());
             SceneManager.GetInstance().SetIsLoading(false);
+        }
+
+        private static string Text(string path)
+        {
+            return GameObject.Find(path).GetComponent<Text>().text;
         }
 
         private static int Character(PlayerType type)
@@ -98,6 +105,29 @@ namespace Jumpsmash.Tests
             Assert.Equal(GameMode.EXHIBITION, DataManager.Instance.GetCurrentGameMode());
             Assert.Equal(21, DataManager.Instance.GetCurrentWinningScore());
             Assert.Equal(stadium, LanguageManager.Instance.GetText(DataManager.Instance.GetCurrentSelectedStadium().StadiumCountry + "_Stadium"));
+        }
+
+        [Fact]
+        public void TheJsPlusStepSellsChargesForCoinsThatTheMatchStartsWith()
+        {
+            Open(GameType.SINGLE);
+            Driver.Click("Selection/nextButton");
+            Driver.Wait(2f);
+            Assert.Equal("Select Supershot & Energy", Text("Selection/titleText"));
+            foreach ((string kind, int count) in new[] { ("Supershot", 2), ("Energy", 3) })
+            {
+                Driver.Click("JSPlus/" + kind + "Btn" + count);
+                Driver.Click("JSPlus/" + kind + "BuyBtn");
+                Driver.Click("ConfirmationMessage(Clone)/btn_1");
+                Driver.Wait(1f);
+                Driver.Click("AlertMessage(Clone)/btn_1");
+            }
+            Assert.Equal(15000 - 300 - 500, PlayerDataManager.Instance.JSCoin);
+            Driver.Click("Selection/nextButton");
+            RunUntilLoaded("InGameScene");
+            Driver.Wait(1f);
+            Assert.Equal("2", Text("InGameUi/Supershot/ImgSs/TxtSupershotCount"));
+            Assert.Equal("3", Text("InGameUi/Energy/ImgE/TxtEnergyCount"));
         }
 
         [Fact]

@@ -5,14 +5,17 @@ using UnityEngine.UI;
 
 // The exhibition selection screen's coordinator, on the screen's root beside SelectionView: it creates the
 // steps as its children (game type, then the player's and the AI's characters, the stadium and the winning
-// score), wires them to the view and, on Next, checks and saves every step and loads the match; Back returns
-// to the menu. A tap on a choice opens its grid (Next keeps the pick, Back reverts it).
+// score), wires them to the view and, on Next, checks and saves every step and shows the JS+ shop step
+// (supershot and stamina charges), where Next loads the match and Back returns to the picks; Back from the
+// picks returns to the menu. A tap on a choice opens its grid (Next keeps the pick, Back reverts it).
 public class SelectionController : MonoBehaviour
 {
 	const int SINGLE_MATCH_SCENE = 3;
 	const int DOUBLE_MATCH_SCENE = 4;
 
 	SelectionView view;
+	JSShopManager jsShop;
+	bool shopStep;
 	GameTypeSelectionController gameTypeSelection;
 	List<ISelection> steps = new List<ISelection>();
 
@@ -23,6 +26,7 @@ public class SelectionController : MonoBehaviour
 	void Start()
 	{
 		view = GetComponent<SelectionView>();
+		jsShop = GameObject.Find("JSShopManager").GetComponent<JSShopManager>();
 
 		// The menu chose the game type; else the game type step asks for it.
 		gameTypeSelection = AddStep<GameTypeSelectionController>("GameTypeSelection");
@@ -160,6 +164,16 @@ public class SelectionController : MonoBehaviour
 			return;
 		}
 
+		if (shopStep)
+		{
+			int scene = DataManager.Instance.GetCurrentGameType() == GameType.DOUBLE ? DOUBLE_MATCH_SCENE : SINGLE_MATCH_SCENE;
+			view.OnEnableInput = false;
+			view.ActiveTopBanner(false, 0f);
+			jsShop.completeTransitionAction = () => SceneManager.GetInstance().LoadLevel(scene);
+			jsShop.DeactivateJSPlusPanel();
+			return;
+		}
+
 		foreach (ISelection step in steps)
 		{
 			if (!step.OnCheckDataAvailability())
@@ -169,9 +183,7 @@ public class SelectionController : MonoBehaviour
 		foreach (ISelection step in steps)
 			step.OnSubmitSelection();
 
-		int scene = DataManager.Instance.GetCurrentGameType() == GameType.DOUBLE ? DOUBLE_MATCH_SCENE : SINGLE_MATCH_SCENE;
-		view.OnTransitionComplete = () => SceneManager.GetInstance().LoadLevel(scene);
-		ShowSelection(false);
+		ShowShop(true);
 	}
 
 	public void OnBack()
@@ -185,6 +197,12 @@ public class SelectionController : MonoBehaviour
 			return;
 		}
 
+		if (shopStep)
+		{
+			ShowShop(false);
+			return;
+		}
+
 		view.OnTransitionComplete = () => SceneManager.GetInstance().BackToMenu();
 		ShowSelection(false);
 	}
@@ -194,6 +212,27 @@ public class SelectionController : MonoBehaviour
 	{
 		view.OnEnableInput = false;
 		view.ActiveSelection(_control);
+	}
+
+	// The JS+ step: the picks slide out, then the shop in; back: the shop out, then the picks in.
+	void ShowShop(bool _control)
+	{
+		view.OnEnableInput = false;
+		shopStep = _control;
+		if (_control)
+		{
+			view.txtNext.text = LanguageManager.Instance.GetText("start");
+			jsShop.completeTransitionAction = () => view.OnEnableInput = true;
+			view.OnTransitionComplete = jsShop.ActivateJSPlusPanel;
+			view.ActiveJSShopPanel(false);
+		}
+		else
+		{
+			view.txtNext.text = LanguageManager.Instance.GetText("next");
+			view.OnTransitionComplete = () => view.OnEnableInput = true;
+			jsShop.completeTransitionAction = () => view.ActiveJSShopPanel(true);
+			jsShop.DeactivateJSPlusPanel();
+		}
 	}
 
 	void ShowBigBox(bool _control)
