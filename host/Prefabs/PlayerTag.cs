@@ -1,11 +1,22 @@
 // Prefab data of the PlayerTags account popup (Prefabs/PlayerTag/PlayerTagCanvas): the login and
 // register panels with their fields and buttons, the error texts, the message line with its OK
-// button (PlayerTagsUIHandler.UI_Interface), the buttons set to the handler's methods.
+// button (PlayerTagsUIHandler.UI_Interface), the buttons set to the handler's methods; OK also closes the
+// message.
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace Host.Prefabs
 {
+    // The prefab's call on OK that closes the message (its GameObject.SetActive(false)), as a method of a
+    // component on the message, so that Instantiate points the copy's button at the copy's message.
+    public class PopoutClose : MonoBehaviour
+    {
+        public void Close()
+        {
+            gameObject.SetActive(false);
+        }
+    }
+
     public static class PlayerTag
     {
         private static InputField Field(string name, Transform parent)
@@ -49,7 +60,8 @@ namespace Host.Prefabs
 
             ui.PopoutText = Host.Build.Image("Popout", root.transform).gameObject;
             Host.Build.Text("PopoutText", ui.PopoutText.transform);
-            Host.Build.Button("Button", ui.PopoutText.transform, handler.OK_ButtonHandler);
+            Button ok = Host.Build.Button("Button", ui.PopoutText.transform, ui.PopoutText.AddComponent<PopoutClose>().Close);
+            ok.onClick.AddListener(handler.OK_ButtonHandler);
             ui.PopoutText.SetActive(false);
             return root;
         }

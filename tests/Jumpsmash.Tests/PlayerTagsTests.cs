@@ -139,6 +139,21 @@ namespace Jumpsmash.Tests
         }
 
         [Fact]
+        public void OkClosesTheErrorSoThePlayerCanLogInAgain()
+        {
+            string email = NewEmail();
+            Account(email, "secret1");
+            StartToMenu();
+            LogIn(email, "wrong12");
+            Driver.Click(Popup + "Popout/Button");
+            Assert.Null(Message());
+            Driver.Type(Login + "Password", "secret1");
+            Driver.Click(Login + "BtnLogin");
+            Driver.Wait(3.1f);
+            Assert.Equal("PLAYERTAGS Login Successful!", Message());
+        }
+
+        [Fact]
         public void LogoutForgetsTheAccount()
         {
             string email = NewEmail();
