@@ -76,10 +76,10 @@ namespace Host.Scenes
             view.popUpBox = Host.Build.Ui("PopUpBox", canvas);
             view.popUpPassword = Host.Build.Ui("PopUpPassword", view.popUpBox.transform);
             view.popUpPasswordInput = Host.Build.Ui("PasswordInput", view.popUpPassword.transform).AddComponent<InputField>();
-            view.popUpPasswordInvalidPassword = Host.Build.Text("TxtInvalidPassword", view.popUpPassword.transform).gameObject;
+            view.popUpPasswordInvalidPassword = Host.Build.Text("TxtInvalidPassword", view.popUpPassword.transform, "Invalid password").gameObject;
             view.popUpPasswordInvalidPassword.AddComponent<Animation>();
-            Host.Build.Text("Text", Host.Build.Button("BtnOk", view.popUpPassword.transform, () => manager.PopUpBoxBtn(1)).transform);
-            Host.Build.Text("Text", Host.Build.Button("BtnCancel", view.popUpPassword.transform, () => manager.PopUpBoxBtn(2)).transform);
+            Host.Build.Text("Text", Host.Build.Button("BtnOk", view.popUpPassword.transform, () => manager.PopUpBoxBtn(1)).transform, "OK");
+            Host.Build.Text("Text", Host.Build.Button("BtnCancel", view.popUpPassword.transform, () => manager.PopUpBoxBtn(2)).transform, "Cancel");
 
             Panel(ui, "Finding", finding, TransitionType.SLIDE);
             Panel(ui, "Creating", creating, TransitionType.SLIDE);
