@@ -16,7 +16,7 @@ namespace Host.Scenes
             Host.Build.Image("CharacterImg", canvas.transform);
             Host.Build.Text("CharacterNameTxt", canvas.transform);
             Host.Build.Text("DialogTxt", canvas.transform);
-            Host.Build.Text("ContinueTxt", canvas.transform);
+            Host.Build.Text("ContinueTxt", canvas.transform, "Tap to continue");
             Button button = Host.Build.Button("Button", canvas.transform);
             GameObject fader = Host.Build.Ui("screenFader", canvas.transform);
             fader.AddComponent<CanvasGroup>();
