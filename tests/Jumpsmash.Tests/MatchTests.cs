@@ -170,6 +170,25 @@ namespace Jumpsmash.Tests
             Assert.Equal("0", Text("InGameUi/Energy/ImgE/TxtEnergyCount"));
         }
 
+        // A supershot fired in the smash slow motion ends the slow motion: the match plays on.
+        [Fact]
+        public void SupershotInTheSmashSlowMotionEndsItAndTheMatchPlaysOn()
+        {
+            PlayerDataManager.Instance.Supershot = 1;
+            StartMatch();
+            ToFirstServe();
+            // The player returns each shuttle late, until the AI hits one that the player can smash.
+            RunUntil(() =>
+            {
+                if (PlayersTurn && !Gameplay.GetIsServing() && Time.timeScale < 0.5f) return true;
+                if (ShuttleComing() && Shuttle.transform.position.z < -3f) Driver.Swipe(new Vector2(640, 150), new Vector2(700, 450));
+                return false;
+            }, 120f);
+            Driver.Swipe(new Vector2(600, 150), new Vector2(600, 450), new Vector2(700, 150), new Vector2(700, 450));
+            Assert.Equal(0, PlayerDataManager.Instance.Supershot);
+            RunUntil(() => Time.timeScale == 1f && Gameplay.GetCurrentHitter() == PlayerType.AI, 5f);
+        }
+
         [Fact]
         public void MatchLostInTwoGamesShowsTheResultSavesProgressAndOkLeavesForTheAnalytics()
         {

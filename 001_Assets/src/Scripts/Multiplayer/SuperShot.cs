@@ -157,6 +157,9 @@ public class SuperShot : MonoBehaviour
 
 		ball.StopBallMovement();
 		ball.OnTrailDisable();
+		// The supershot ends a smash or defend slow motion first: CharAnimator no longer checks it once the stroke is under way.
+		_animator.StopSlowMo();
+		FXManager.instance.SlowMoDisabled();
 		_animator.PlaySuperShotAnimation(hitHeight, startPosition);
 
 		FXManager.instance.GetCharacterCountry(_holder.CharData.Country);
