@@ -189,6 +189,27 @@ namespace Jumpsmash.Tests
             RunUntil(() => Time.timeScale == 1f && Gameplay.GetCurrentHitter() == PlayerType.AI, 5f);
         }
 
+        // Two fingers put down while the board goes and still moving when the first serve turns the
+        // input on are read from there as a two-finger swipe.
+        [Fact]
+        public void TwoFingersMovingWhenTheInputComesOnAreReadAsATwoFingerSwipe()
+        {
+            StartMatch();
+            PressOk();
+            int doubleSwipes = 0, frame = 0;
+            Input.OnDoubleSwipeComplete += () => doubleSwipes++;
+            System.Func<TouchPhase, Touch[]> fingers = phase => new[] { 600f, 700f }.Select((x, id) => new Touch { fingerId = id, position = new Vector2(x, 150 + frame), deltaPosition = new Vector2(0, 1), phase = phase }).ToArray();
+            UnityEngine.Input.SetTouches(fingers(TouchPhase.Began));
+            RunUntil(() =>
+            {
+                frame++;
+                UnityEngine.Input.SetTouches(fingers(TouchPhase.Moved));
+                return doubleSwipes > 0;
+            }, 15f);
+            UnityEngine.Input.SetTouches();
+            Assert.Equal(1, doubleSwipes);
+        }
+
         [Fact]
         public void MatchLostInTwoGamesShowsTheResultSavesProgressAndOkLeavesForTheAnalytics()
         {

@@ -413,8 +413,8 @@ public class InputController : MonoBehaviour
 					break;
 
 				case TouchPhase.Moved:
-					if (this.swipeDataList.Count == 0) {
-						this.swipeDataList.Add (new SwipeData (Input.mousePosition));
+					if (this.swipeDataList.Count == i) {
+						this.swipeDataList.Add (new SwipeData (touch.position));
 					}
 
 					if (this.canSwipe) {
