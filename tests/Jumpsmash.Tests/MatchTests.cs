@@ -210,6 +210,27 @@ namespace Jumpsmash.Tests
             Assert.Equal(1, doubleSwipes);
         }
 
+        // Taps from a point on (close-up, logo wipe, next serve) and through the board after the game's
+        // last point all find the game camera, which reads them.
+        [Fact]
+        public void TapsAfterAPointAndOnTheBoardBetweenGamesFindTheGameCamera()
+        {
+            StartMatch(11);
+            ToFirstServe();
+            foreach (int score in new[] { 0, 10 })
+            {
+                Data.player.Score[0] = score;
+                Driver.Key(KeyCode.Q);
+                for (int i = 0; i < 40 && GameObject.Find("ContentBox/PreGame") == null; i++)
+                {
+                    Driver.Wait(0.2f);
+                    Driver.Tap(640, 360);
+                }
+            }
+            Assert.NotNull(GameObject.Find("ContentBox/PreGame"));
+            Assert.Empty(Engine.Errors);
+        }
+
         [Fact]
         public void MatchLostInTwoGamesShowsTheResultSavesProgressAndOkLeavesForTheAnalytics()
         {

@@ -25,6 +25,7 @@ public class CameraManager : MonoBehaviour
 
 	private Camera gameCamera;
 	private Camera closeUpCamera;
+	private InputController input;
 	private Vignetting vignetting;
 	private float vignetteRestIntensity;
 	private readonly List<int> activeBursts = new List<int>();
@@ -61,6 +62,7 @@ public class CameraManager : MonoBehaviour
 		{
 			logoTransition.SetActive(false);
 		}
+		input = FindObjectOfType<InputController>();
 	}
 
 	void OnDestroy()
@@ -74,6 +76,11 @@ public class CameraManager : MonoBehaviour
 	// Behind the player: follow the player's side-to-side moves, look between the court and the shuttle.
 	void LateUpdate()
 	{
+		// The player's input reads the screen through the game camera (Camera.main): while it is on, so is the game camera.
+		if (gameCamera != null && !gameCamera.enabled && input != null && input.GetIsPlayerInputEnabled())
+		{
+			gameCamera.enabled = true;
+		}
 		if (gameCamera == null || target == null)
 		{
 			return;
@@ -135,12 +142,7 @@ public class CameraManager : MonoBehaviour
 		{
 			logoTransition.SetActive(true);
 		}
-		yield return new WaitForSeconds(logoTransitionTime);
-		if (logoTransition != null)
-		{
-			logoTransition.SetActive(false);
-		}
-
+		// Back to the game camera under the wipe: the next rally may already read the player's input.
 		if (closeUpCamera != null)
 		{
 			closeUpCamera.enabled = false;
@@ -148,6 +150,11 @@ public class CameraManager : MonoBehaviour
 		if (gameCamera != null)
 		{
 			gameCamera.enabled = true;
+		}
+		yield return new WaitForSeconds(logoTransitionTime);
+		if (logoTransition != null)
+		{
+			logoTransition.SetActive(false);
 		}
 
 		if (OnLogoTransitionComplete != null)
