@@ -281,15 +281,21 @@ namespace Host.Scenes
             Host.Build.Text("TxtJSCoinAmount", earned);
             Host.Build.Text("TxtJSGoldAmount", earned);
 
-            // The board's scroll: the trigger runs the scroll, whose end calls back the view.
+            // The board's scroll: the trigger scrolls the page in and, the next time, out again. The board
+            // arrives with its page scrolled out; the end of a scroll out calls back the view (the manager
+            // then fills the next page), a scroll in is waited for by the manager itself.
             Animator animator = board.AddComponent<Animator>();
-            RuntimeAnimatorController scroll = new RuntimeAnimatorController { name = "InformationBoard", defaultState = "Idle" };
-            scroll.states.Add(new AnimatorControllerState { name = "Idle", loop = true });
-            AnimatorControllerState scrolling = new AnimatorControllerState { name = "Scroll", length = 0.4f };
-            scrolling.events.Add(new AnimationEvent { time = 0.4f, functionName = "OnCompleteBoardScroll" });
-            scroll.states.Add(scrolling);
-            scroll.transitions.Add(new AnimatorControllerTransition { from = "", to = "Scroll", parameter = "StartTransition", duration = 0f });
-            scroll.transitions.Add(new AnimatorControllerTransition { from = "Scroll", to = "Idle", exitTime = 1f, duration = 0f });
+            RuntimeAnimatorController scroll = new RuntimeAnimatorController { name = "InformationBoard", defaultState = "Out" };
+            scroll.states.Add(new AnimatorControllerState { name = "Out", loop = true });
+            scroll.states.Add(new AnimatorControllerState { name = "ScrollIn", length = 0.4f });
+            scroll.states.Add(new AnimatorControllerState { name = "In", loop = true });
+            AnimatorControllerState scrollOut = new AnimatorControllerState { name = "ScrollOut", length = 0.4f };
+            scrollOut.events.Add(new AnimationEvent { time = 0.4f, functionName = "OnCompleteBoardScroll" });
+            scroll.states.Add(scrollOut);
+            scroll.transitions.Add(new AnimatorControllerTransition { from = "Out", to = "ScrollIn", parameter = "StartTransition", duration = 0f });
+            scroll.transitions.Add(new AnimatorControllerTransition { from = "ScrollIn", to = "In", exitTime = 1f, duration = 0f });
+            scroll.transitions.Add(new AnimatorControllerTransition { from = "In", to = "ScrollOut", parameter = "StartTransition", duration = 0f });
+            scroll.transitions.Add(new AnimatorControllerTransition { from = "ScrollOut", to = "Out", exitTime = 1f, duration = 0f });
             animator.runtimeAnimatorController = scroll;
 
             board.AddComponent<InformationBoxView>();

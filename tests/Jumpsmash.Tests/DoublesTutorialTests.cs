@@ -195,6 +195,7 @@ namespace Jumpsmash.Tests
                 Data.opponent.Score[Data.CurrentGameCount] = 4;
                 Driver.Key(KeyCode.Q);
                 Driver.Wait(7f);
+                if (game == 0) PressOk();
             }
             RunUntil(() => GameObject.Find("ContentBox/Result") != null, 40f);
             Assert.Equal("Miller/Brooks", Text("ContentBox/Result/Player1Stat/TxtPlayer1Name"));

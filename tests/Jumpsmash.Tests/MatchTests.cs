@@ -231,6 +231,25 @@ namespace Jumpsmash.Tests
             Assert.Empty(Engine.Errors);
         }
 
+        // After the first game the board shows its score, then the next game's page, which stays until OK.
+        [Fact]
+        public void BoardAfterTheFirstGameWaitsForOkThenTheSecondGameStarts()
+        {
+            StartMatch(11);
+            ToFirstServe();
+            Data.player.Score[0] = 10;
+            Driver.Key(KeyCode.Q);
+            RunUntil(() => GameObject.Find("ContentBox/PostGame") != null, 20f);
+            Assert.Equal("Chen Wei Won!", Text("ContentBox/PostGame/TxtWinner"));
+            RunUntil(() => GameObject.Find("ContentBox/PreGame") != null, 20f);
+            Driver.Wait(10f);
+            Assert.NotNull(GameObject.Find("ContentBox/PreGame"));
+            Assert.EndsWith("2", Text("ContentBox/PreGame/GameCount"));
+            PressOk("ContentBox/PreGame");
+            RunUntil(() => GameObject.Find("InformationBoard") == null && Gameplay.GetIsServing() && Input.GetIsPlayerInputEnabled(), 10f);
+            Assert.Equal(1, Data.CurrentGameCount);
+        }
+
         [Fact]
         public void MatchLostInTwoGamesShowsTheResultSavesProgressAndOkLeavesForTheAnalytics()
         {
@@ -243,6 +262,7 @@ namespace Jumpsmash.Tests
                 Data.opponent.Score[Data.CurrentGameCount] = 10;
                 Driver.Key(KeyCode.W);
                 Driver.Wait(7f);
+                if (game == 0) PressOk("ContentBox/PreGame");
             }
             RunUntil(() => GameObject.Find("ContentBox/Result") != null, 40f);
             Assert.Equal("Chen Wei", Text("ContentBox/Result/Player1Stat/TxtPlayer1Name"));
@@ -252,6 +272,8 @@ namespace Jumpsmash.Tests
             Assert.Equal(PlayerType.PLAYER2, DataManager.Instance.WinnerType);
             Assert.False(DataManager.Instance.DailyAchievementData.WinGame);
             Assert.True(PlayerDataManager.Instance.dailyAchievementDict.Count > 0);
+            Driver.Wait(10f);
+            Assert.NotNull(GameObject.Find("ContentBox/Result"));
             PressOk();
             RunUntil(() => Loaded.Contains("LocalAnalyticScene"), 20f);
             Assert.Equal(new[] { "InGameScene", "LoadingScene", "LocalAnalyticScene" }, Loaded);
