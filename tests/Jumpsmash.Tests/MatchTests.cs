@@ -170,6 +170,86 @@ namespace Jumpsmash.Tests
             Assert.Equal("0", Text("InGameUi/Energy/ImgE/TxtEnergyCount"));
         }
 
+        // A supershot fired in the smash slow motion ends the slow motion: the match plays on.
+        [Fact]
+        public void SupershotInTheSmashSlowMotionEndsItAndTheMatchPlaysOn()
+        {
+            PlayerDataManager.Instance.Supershot = 1;
+            StartMatch();
+            ToFirstServe();
+            // The player returns each shuttle late, until the AI hits one that the player can smash.
+            RunUntil(() =>
+            {
+                if (PlayersTurn && !Gameplay.GetIsServing() && Time.timeScale < 0.5f) return true;
+                if (ShuttleComing() && Shuttle.transform.position.z < -3f) Driver.Swipe(new Vector2(640, 150), new Vector2(700, 450));
+                return false;
+            }, 120f);
+            Driver.Swipe(new Vector2(600, 150), new Vector2(600, 450), new Vector2(700, 150), new Vector2(700, 450));
+            Assert.Equal(0, PlayerDataManager.Instance.Supershot);
+            RunUntil(() => Time.timeScale == 1f && Gameplay.GetCurrentHitter() == PlayerType.AI, 5f);
+        }
+
+        // Two fingers put down while the board goes and still moving when the first serve turns the
+        // input on are read from there as a two-finger swipe.
+        [Fact]
+        public void TwoFingersMovingWhenTheInputComesOnAreReadAsATwoFingerSwipe()
+        {
+            StartMatch();
+            PressOk();
+            int doubleSwipes = 0, frame = 0;
+            Input.OnDoubleSwipeComplete += () => doubleSwipes++;
+            System.Func<TouchPhase, Touch[]> fingers = phase => new[] { 600f, 700f }.Select((x, id) => new Touch { fingerId = id, position = new Vector2(x, 150 + frame), deltaPosition = new Vector2(0, 1), phase = phase }).ToArray();
+            UnityEngine.Input.SetTouches(fingers(TouchPhase.Began));
+            RunUntil(() =>
+            {
+                frame++;
+                UnityEngine.Input.SetTouches(fingers(TouchPhase.Moved));
+                return doubleSwipes > 0;
+            }, 15f);
+            UnityEngine.Input.SetTouches();
+            Assert.Equal(1, doubleSwipes);
+        }
+
+        // Taps from a point on (close-up, logo wipe, next serve) and through the board after the game's
+        // last point all find the game camera, which reads them.
+        [Fact]
+        public void TapsAfterAPointAndOnTheBoardBetweenGamesFindTheGameCamera()
+        {
+            StartMatch(11);
+            ToFirstServe();
+            foreach (int score in new[] { 0, 10 })
+            {
+                Data.player.Score[0] = score;
+                Driver.Key(KeyCode.Q);
+                for (int i = 0; i < 40 && GameObject.Find("ContentBox/PreGame") == null; i++)
+                {
+                    Driver.Wait(0.2f);
+                    Driver.Tap(640, 360);
+                }
+            }
+            Assert.NotNull(GameObject.Find("ContentBox/PreGame"));
+            Assert.Empty(Engine.Errors);
+        }
+
+        // After the first game the board shows its score, then the next game's page, which stays until OK.
+        [Fact]
+        public void BoardAfterTheFirstGameWaitsForOkThenTheSecondGameStarts()
+        {
+            StartMatch(11);
+            ToFirstServe();
+            Data.player.Score[0] = 10;
+            Driver.Key(KeyCode.Q);
+            RunUntil(() => GameObject.Find("ContentBox/PostGame") != null, 20f);
+            Assert.Equal("Chen Wei Won!", Text("ContentBox/PostGame/TxtWinner"));
+            RunUntil(() => GameObject.Find("ContentBox/PreGame") != null, 20f);
+            Driver.Wait(10f);
+            Assert.NotNull(GameObject.Find("ContentBox/PreGame"));
+            Assert.EndsWith("2", Text("ContentBox/PreGame/GameCount"));
+            PressOk("ContentBox/PreGame");
+            RunUntil(() => GameObject.Find("InformationBoard") == null && Gameplay.GetIsServing() && Input.GetIsPlayerInputEnabled(), 10f);
+            Assert.Equal(1, Data.CurrentGameCount);
+        }
+
         [Fact]
         public void MatchLostInTwoGamesShowsTheResultSavesProgressAndOkLeavesForTheAnalytics()
         {
@@ -182,6 +262,7 @@ namespace Jumpsmash.Tests
                 Data.opponent.Score[Data.CurrentGameCount] = 10;
                 Driver.Key(KeyCode.W);
                 Driver.Wait(7f);
+                if (game == 0) PressOk("ContentBox/PreGame");
             }
             RunUntil(() => GameObject.Find("ContentBox/Result") != null, 40f);
             Assert.Equal("Chen Wei", Text("ContentBox/Result/Player1Stat/TxtPlayer1Name"));
@@ -191,6 +272,8 @@ namespace Jumpsmash.Tests
             Assert.Equal(PlayerType.PLAYER2, DataManager.Instance.WinnerType);
             Assert.False(DataManager.Instance.DailyAchievementData.WinGame);
             Assert.True(PlayerDataManager.Instance.dailyAchievementDict.Count > 0);
+            Driver.Wait(10f);
+            Assert.NotNull(GameObject.Find("ContentBox/Result"));
             PressOk();
             RunUntil(() => Loaded.Contains("LocalAnalyticScene"), 20f);
             Assert.Equal(new[] { "InGameScene", "LoadingScene", "LocalAnalyticScene" }, Loaded);
