@@ -356,8 +356,8 @@ public class GameController : MonoBehaviour {
 	}
 	public Sprite InitCharacterFlag(Country _c){
 		if (_c == Country.SELNORA_1 || _c == Country.SELNORA_2) {
-			if(flagList == null){ flagList = assetLoader.LoadSelnoraFlagSprite();}
-			return flagList[0];
+			Sprite[] selnoraFlagList = assetLoader.LoadSelnoraFlagSprite();
+			return selnoraFlagList[0];
 		}
 		if (flagList == null) {
 			flagList = assetLoader.LoadAllFlagSprite();
@@ -478,7 +478,7 @@ public class GameController : MonoBehaviour {
 			}
 		} else {
 			if (OnStartGame != null) {
-				OnStartGame (winner,isNewRound,winner == PlayerType.PLAYER?gameData.GetCurrentScore(PlayerType.PLAYER):gameData.GetCurrentScore(PlayerType.AI) );
+				OnStartGame (winner,isNewRound,(winner == PlayerType.PLAYER || winner == PlayerType.COPLAYER)?gameData.GetCurrentScore(PlayerType.PLAYER):gameData.GetCurrentScore(PlayerType.AI) );
 			}
 		}
 	}
