@@ -43,6 +43,7 @@ public class AnalyticController : MonoBehaviour {
 		PlayerPrefs.Save ();
 		analyticItemList.Clear ();
 		eventKeys.Clear ();
+		StartSession ();
 	}
 
 	/// <summary> Log the Count event with string value.</summary>
