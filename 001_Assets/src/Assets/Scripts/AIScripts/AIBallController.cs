@@ -77,7 +77,7 @@ public class AIBallController : MonoBehaviour
         }
         else
         {
-            _isOut = false;
+            _isOut = true;
         }
 
         return _isOut;
