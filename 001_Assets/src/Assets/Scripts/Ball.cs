@@ -387,7 +387,7 @@ public class Ball : MonoBehaviour
     {
         float timeToReach = 0f;
 
-        float timePerRatio = 1f / (currentCurveIncrement * oriMoveSpeedRate);
+        float timePerRatio = 1f / (currentCurveIncrement * oriMoveSpeedRate * ballMovementSpeed);
 
         timeToReach = (toTimeRatio - fromTimeRatio) * timePerRatio;
 
@@ -890,7 +890,7 @@ public class Ball : MonoBehaviour
             case MovementType.Smash:
                 {
                     futurePosition = thisTransform.position +
-                                     linearBallMovementDirection * Time.deltaTime * (baseSmashSpeed + ballMovementSpeed * baseSmashMultiplier) * oriMoveSpeedRate;
+                                     linearBallMovementDirection * futureTime * (baseSmashSpeed + ballMovementSpeed * baseSmashMultiplier) * oriMoveSpeedRate;
 
                     if (futurePosition.y < 0)
                         futurePosition = MyMath.GetLinearPositionAtY(thisTransform.position, linearBallMovementDirection, 0);
@@ -937,7 +937,7 @@ public class Ball : MonoBehaviour
 
     public float GetCurveRatioInFuture(float futureTime)
     {
-        float timePerRatio = 1f / (oriMoveSpeedRate * currentCurveIncrement);
+        float timePerRatio = 1f / (oriMoveSpeedRate * currentCurveIncrement * ballMovementSpeed);
         float curveRatioInFuture = currentCurveRatio + futureTime / timePerRatio;
 
         return curveRatioInFuture;
