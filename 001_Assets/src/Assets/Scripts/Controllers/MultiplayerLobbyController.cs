@@ -252,11 +252,8 @@ public class MultiplayerLobbyController : MonoBehaviour {
 		{
 			do
 			{
-				int getRandom = Random.Range(0, infos.Length);
-				if (random != getRandom)
-				{
-                    count++;
-				}
+				int getRandom = (random < 0 ? Random.Range(0, infos.Length) : random + 1) % infos.Length;
+                count++;
 				random = getRandom;
                 Debug.Log("Random: " + random);
 
@@ -267,7 +264,6 @@ public class MultiplayerLobbyController : MonoBehaviour {
 					yield return new WaitForSeconds(0.8f);
 
 					OnJoinRoom(infos[random].RoomID);
-                    lobbyView.JoinChangeScene();
 
 					break;
 				}
