@@ -254,7 +254,7 @@ public class PremiumShopView : MonoBehaviour
     public void GenerateCharacter(List<CharacterData> _dataList, List<IAPProduct> _productList)
     {
         characterContainer.GetComponent<RectTransform>().sizeDelta = new Vector2(characterContainer.GetComponent<RectTransform>().sizeDelta.x,
-           (_dataList.Count % 3 + 1) * 220 + (_dataList.Count % 3 * 10)); // ((rowCount % maxColumns )+ emptyCoumns) * prefabHeight + offset
+           (_dataList.Count / 3 + 1) * 220 + (_dataList.Count / 3 * 10)); // ((itemCount / maxColumns )+ emptyCoumns) * prefabHeight + offset
 
         txtOfferCharacterPrice.text = LanguageManager.Instance.GetText("ps_offer") + " " + _productList.First(s => s.productID.Equals("jumpsmash15.characterall")).price;
 
@@ -331,7 +331,7 @@ public class PremiumShopView : MonoBehaviour
     private void GenerateShopItem(GameObject _container, List<EquipmentDetail> _dataList, List<IAPProduct> _productList)
     {
         _container.GetComponent<RectTransform>().sizeDelta = new Vector2(_container.GetComponent<RectTransform>().sizeDelta.x,
-           (_dataList.Count % 4 + 1) * 276 + (_dataList.Count % 4 * 10)); // ((rowCount % maxColumns )+ emptyCoumns) * prefabHeight + offset
+           (_dataList.Count / 4 + 1) * 276 + (_dataList.Count / 4 * 10)); // ((itemCount / maxColumns )+ emptyCoumns) * prefabHeight + offset
 
 
         _dataList.ForEach(s =>
