@@ -242,7 +242,7 @@ public class DataManager : MonoBehaviour
 		public List<CharacterData> GetIDUnlockedSortedCharacterDataList ()
 		{
 				characterDataList.Sort (delegate(CharacterData x, CharacterData y) {
-						if (x.IsUnlocked && y.IsUnlocked) {
+						if (x.IsUnlocked == y.IsUnlocked) {
 								return x.ID.CompareTo (y.ID);
 						} else {
 								return x.IsUnlocked ? -1 : 1;  
@@ -255,7 +255,7 @@ public class DataManager : MonoBehaviour
 		public List<StadiumData> GetIDUnlockedSortedStadiumDataList ()
 		{
 				stadiumDataList.Sort (delegate(StadiumData x, StadiumData y) {
-						if (x.IsUnlocked && y.IsUnlocked) {
+						if (x.IsUnlocked == y.IsUnlocked) {
 								return x.StadiumID.CompareTo (y.StadiumID);
 						} else {
 								return x.IsUnlocked ? -1 : 1;  
