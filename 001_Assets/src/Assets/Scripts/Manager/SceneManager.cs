@@ -187,7 +187,7 @@ public class SceneManager : MonoBehaviour
 		#region BACKTO
 		public void BackToPrevious ()
 		{
-				StartLoading (false);
+				BackToPrevious (false);
 		}
 
 		public void BackToPrevious (bool _stopAudio)
