@@ -461,7 +461,7 @@ using MovementType = PlayerTagsShuttlecock.Ball.MovementType;
                     currPositionSign = opponentPositionSign;
                     break;
             }
-            if (opponentHolder.SuperShot.IsFull && currentHitterOpponent.GetSuperShotByStat(opponentHolder.CharData))
+            if (currentHitterHolder.SuperShot.IsFull && currentHitterOpponent.GetSuperShotByStat(currentHitterHolder.CharData))
             {
                 OnActiveSuperShot(currentHitterHolder, currentHitterOpponent.transform.position, currPositionSign);
             }
@@ -474,7 +474,7 @@ using MovementType = PlayerTagsShuttlecock.Ball.MovementType;
                 }
                 else
                 {
-                    if (superShot.IsAttack && opponentHolder.SuperShot.IsFull)
+                    if (superShot.IsAttack && currentHitterHolder.SuperShot.IsFull)
                     {
                         OnActiveSuperShot(currentHitterHolder, currentHitterOpponent.transform.position, currPositionSign);
                     }
