@@ -144,6 +144,9 @@ public class PlayerCharacterDataController : CharacterDataController
 		
 		string playerData = (string)DeserializeString(filedata);
 		
+		if (playerData == null)
+			return;
+		
 		SetAllData(playerData);
 	}
 	
