@@ -162,8 +162,8 @@ namespace PlayerTags
 			FB.Logout();
 		}
 
-		// Fetches the JS Gold waiting on the account, adds it to the player's gold, marks it claimed
-		// on the service and answers the amount (0 when there is none or the fetch fails).
+		// Fetches the JS Gold waiting on the account, marks it claimed on the service, adds it to the
+		// player's gold and answers the amount (0 when there is none or the fetch or claim fails).
 		public void GetData(Action<int> _callback)
 		{
 			GetDataRequest request = new GetDataRequest();
@@ -177,11 +177,18 @@ namespace PlayerTags
 
 				if (data != null && int.TryParse(data[GOLD_COLUMN] as string, out gold) && gold > 0)
 				{
-					CurrencySystemController.Instance.CurrencySystemManager().AddJSGold(gold, true);
-
 					SaveDataRequest claim = new SaveDataRequest();
 					claim.SetData("{\"" + GOLD_COLUMN + "\":\"0\"}");
-					claim.Send(null);
+					claim.Send((Request _claim) =>
+					{
+						int claimed = Answer(_claim, null, null) != null ? gold : 0;
+						if (claimed > 0)
+							CurrencySystemController.Instance.CurrencySystemManager().AddJSGold(claimed, true);
+
+						if (_callback != null)
+							_callback(claimed);
+					});
+					return;
 				}
 				else
 				{
