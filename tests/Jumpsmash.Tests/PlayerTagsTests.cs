@@ -84,6 +84,7 @@ namespace Jumpsmash.Tests
             Driver.Click(Register + "BtnRegister");
             Driver.Wait(3.1f);
             Assert.Equal("Passwords do not match", Text(Register + "PasswordError"));
+            Assert.Null(Message());
 
             Driver.Type(Register + "Email", "not-an-email");
             Driver.Type(Register + "ValidatePassword", "secret1");

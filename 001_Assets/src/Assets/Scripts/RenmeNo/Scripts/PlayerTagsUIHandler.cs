@@ -356,6 +356,7 @@ public class PlayerTagsUIHandler : MonoBehaviour
 
 	void ErrorMsgHandler(Text obj, string errorMsg)
 	{
+		UI_Interface.PopoutText.SetActive(false);
 		obj.enabled = true;
 		obj.text = errorMsg;
 	}
