@@ -495,7 +495,7 @@ public class SelectionView : MonoBehaviour {
 
 	public void ActiveTitlePanel(bool _control)
 	{
-		if (onEnable){
+		if (_control){
 			uiController.ActivateUI (true, new string[] {"Title"});
 		}
 		else {
