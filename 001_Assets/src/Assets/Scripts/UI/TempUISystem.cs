@@ -496,8 +496,7 @@ public class UIController : MonoBehaviour
                     {
                         if (ui.uiSystems[i].CheckIsTweening())
                         {
-                            value = false;
-                            break;
+                            return false;
                         }
                         value = true;
                     }
@@ -523,8 +522,7 @@ public class UIController : MonoBehaviour
                         {
                             if (ui.uiSystem.CheckIsTweening())
                             {
-                                value = false;
-                                break;
+                                return false;
                             }
                             value = true;
                         }
@@ -537,8 +535,7 @@ public class UIController : MonoBehaviour
                             {
                                 if (ui.uiSystems[i].CheckIsTweening())
                                 {
-                                    value = false;
-                                    break;
+                                    return false;
                                 }
                                 value = true;
                             }
