@@ -150,7 +150,7 @@ public class UIManager : MonoBehaviour
             {
                 OnTransitionOutFinish(_go);
             };
-            LeanTween.value(_go.gameObject, SetAlpha, 1f, 0f, SetSpeed(_go)).setEase(_go.movementType).setDelay(_go.delayTime).setOnUpdateParam(_go).setOnComplete(OnComplete);
+            LeanTween.value(_go.gameObject, SetAlpha, 1f, 0f, SetSpeed(_go)).setEase(_go.movementType).setDelay(_go.delayTime).setOnUpdateParam(_go).setOnComplete(OnCompleteTransition + OnComplete);
             OnCompleteTransition = null;
         }
         else
@@ -174,7 +174,7 @@ public class UIManager : MonoBehaviour
             {
                 OnTransitionOutFinish(_go);
             };
-            LeanTween.scale(_go.gameObject, _v, SetSpeed(_go)).setEase(_go.movementType).setDelay(_go.delayTime).setOnComplete(OnComplete);
+            LeanTween.scale(_go.gameObject, _v, SetSpeed(_go)).setEase(_go.movementType).setDelay(_go.delayTime).setOnComplete(OnCompleteTransition + OnComplete);
             OnCompleteTransition = null;
 
         }
@@ -198,7 +198,7 @@ public class UIManager : MonoBehaviour
         }
         else
         {
-            LeanTween.rotateAround(_go.gameObject, Vector3.up, 359f, SetSpeed(_go)).setEase(_go.movementType).setDelay(_go.delayTime).setOnComplete(OnComplete);
+            LeanTween.rotateAround(_go.gameObject, Vector3.up, 359f, SetSpeed(_go)).setEase(_go.movementType).setDelay(_go.delayTime);
         }
     }
     private void OnTransitionOutFinish(UISystem _go)
