@@ -272,8 +272,8 @@ public class InputController : MonoBehaviour
 				}
 			}
 
-			this.RunSwipeInputWithTouch ();
 			this.RunTap ();
+			this.RunSwipeInputWithTouch ();
 		}
 	}
 
@@ -385,6 +385,8 @@ public class InputController : MonoBehaviour
 	public void RunSwipeInputWithTouch ()
 	{
 		if (this.enableSwipe == false) {
+			this.canSwipe = true;
+			this.isSwiping = false;
 			return;
 		}
 
@@ -398,7 +400,7 @@ public class InputController : MonoBehaviour
 	
 				switch (touch.phase) {
 				case TouchPhase.Began:
-					if (this.canSwipe) {
+					if (this.canSwipe && i == 0) {
 						this.swipeDataList.Clear ();
 						this.swipeDataList.Add (new SwipeData (touch.position));
 						this.swipeDataList [i].SetSwipeDuration (Time.time);
@@ -413,6 +415,8 @@ public class InputController : MonoBehaviour
 					break;
 
 				case TouchPhase.Moved:
+					this.isSwiping = true;
+
 					if (this.swipeDataList.Count == i) {
 						this.swipeDataList.Add (new SwipeData (touch.position));
 					}
