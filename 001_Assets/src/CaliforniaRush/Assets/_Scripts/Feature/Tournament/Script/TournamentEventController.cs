@@ -50,6 +50,7 @@ public class TournamentEventController : MonoBehaviour
 	{
 		List<TournamentEventInfo> tempList = new List<TournamentEventInfo>();
 		List<DateTime> tempDate = DateTimeController.GetWeekListFromNow();
+		TournamentEventData eventData = eventCalender[tempDate[_day].Month - 1];
 		TournamentEventInfo tempInfo;
 
 		tempInfo = new TournamentEventInfo();
