@@ -719,7 +719,7 @@ public class CharAnimator : MonoBehaviour {
             }
             if (!CharacterCanReachInTime (animationClipName, _isOverridingMovement)) {
                 hitBallType = 2;
-            } else {
+            } else if (_isOverridingMovement) {
                 hitAccuracyRate = 1;
             }   
         }
@@ -852,7 +852,7 @@ public class CharAnimator : MonoBehaviour {
 			
             if (!CharacterCanReachInTime (animationClipName, _isOverridingMovement)) {
                 hitBallType = 3;
-            } else {
+            } else if (_isOverridingMovement) {
                 hitAccuracyRate = 2;
             }
         }
@@ -970,7 +970,7 @@ public class CharAnimator : MonoBehaviour {
 			
             if (!CharacterCanReachInTime (animationClipName, _isOverridingMovement)) {
                 hitBallType = 4;
-            } else {
+            } else if (_isOverridingMovement) {
                 hitAccuracyRate = 3;
             }
     	}
@@ -1076,7 +1076,7 @@ public class CharAnimator : MonoBehaviour {
 			
             if (!CharacterCanReachInTime (animationClipName, _isOverridingMovement)) {
                 hitBallType = 5;
-            } else {
+            } else if (_isOverridingMovement) {
                 hitAccuracyRate = 4;
             }
         }
@@ -1175,7 +1175,7 @@ public class CharAnimator : MonoBehaviour {
 			
             if (!CharacterCanReachInTime (animationClipName, _isOverridingMovement)) {
                 hitBallType = 6;
-            } else {
+            } else if (_isOverridingMovement) {
                 hitAccuracyRate = 5;
             }
         }	
@@ -1369,7 +1369,7 @@ public class CharAnimator : MonoBehaviour {
                         hitAccuracyRate = 6;
                     }
                 }
-            } else {
+            } else if (_isOverridingMovement) {
                 hitAccuracyRate = 6;
             }
         }
