@@ -116,7 +116,7 @@ public class AreaCheckerController : MonoBehaviour
                 pos.x = (currentRightLine + gap);
             }
 
-            if (pos.x < currentLeftLine + gap)
+            if (pos.x < currentLeftLine - gap)
             {
                 pos.x = (currentLeftLine - gap);
             }
