@@ -532,6 +532,11 @@ public class MultiplayerConnectionManager : Singleton<MultiplayerConnectionManag
 
     private void SetMode(MultiplayerMode _mode)
     {
+        if (mode == _mode && multiPlayerConnection)
+        {
+            return;
+        }
+
         if(mode != _mode)
         {
             if(isInit)
