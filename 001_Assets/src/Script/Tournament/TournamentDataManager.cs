@@ -696,7 +696,7 @@ public class TournamentDataManager : MonoBehaviour
 	
 	private void SetFullListData(string _allData)
 	{
-		string[] currentData  = _allData.Split('|');
+		string[] currentData  = _allData.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
 		
 		List<int> fullList = new List<int>();
 		
@@ -727,7 +727,7 @@ public class TournamentDataManager : MonoBehaviour
 	
 	private void SetCurrentListData(string _allData)
 	{
-		string[] currentData  = _allData.Split('|');
+		string[] currentData  = _allData.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
 		
 		List<int> currentList = new List<int>();
 		
