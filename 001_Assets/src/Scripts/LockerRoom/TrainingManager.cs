@@ -132,7 +132,7 @@ public class TrainingManager : MonoBehaviour
 	{
 		float currentTimerCount = Time.time - startTime;
 		
-		if(remainTrainingTime > 0)
+		if(remainTrainingTime >= 0)
 		{
 			restSeconds = remainTrainingTime - (int)currentTimerCount;
 		}
@@ -147,7 +147,7 @@ public class TrainingManager : MonoBehaviour
 		if(lockerRoomView.CheckIfActiveUI("Training Wheel"))
 			lockerRoomView.timer_img.fillAmount = Mathf.SmoothDamp(lockerRoomView.timer_img.fillAmount, 1 - ((float)currentRoundedRestSeconds / (float)totalTrainingTime), ref speed, 0.3f);
 
-		if(currentRoundedRestSeconds == -1)
+		if(currentRoundedRestSeconds <= -1)
 		{
 			FinishTraining();
 		}
