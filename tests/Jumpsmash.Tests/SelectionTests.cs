@@ -64,8 +64,12 @@ namespace Jumpsmash.Tests
         public void DoublesPickACountryPairForEachSide()
         {
             Open(GameType.DOUBLE);
-            Driver.Drag("SelectCharacter1/SlideArea", -200f, 0f);
             Pick("SelectCharacter2/SlideArea", "OpponentSelection/Grid/1_Half(Clone)", "OpponentSelection/Grid/3_Half(Clone)");
+            Driver.Click("Selection/nextButton");
+            Driver.Wait(2f);
+            Driver.Click("Selection/backButton");
+            Driver.Wait(2f);
+            Driver.Drag("SelectCharacter1/SlideArea", -200f, 0f);
             Assert.Equal("Miller/Brooks", GameObject.Find("Selection/player1Name").GetComponent<Text>().text);
             StartMatch("InGameDoubleScene");
             Assert.Equal(new[] { 29, 30, 25, 26 },

@@ -211,7 +211,7 @@ public class DoubleCharacterSelectionController : MonoBehaviour, ISelection
             tmpCharacter.id = selectedType.ID;
             tmpCharacter.playerType = SelectionType;
             DataManager.Instance.OnSaveSelectedCharacter(tmpCharacter);
-            SelectionType = SelectionType == PlayerType.PLAYER ? PlayerType.COPLAYER : PlayerType.COAI;
+            SelectionType = (SelectionType == PlayerType.PLAYER || SelectionType == PlayerType.COPLAYER) ? PlayerType.COPLAYER : PlayerType.COAI;
         }
 
         if (SelectionType == PlayerType.COPLAYER)
