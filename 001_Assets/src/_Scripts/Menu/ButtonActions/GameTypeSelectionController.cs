@@ -56,13 +56,15 @@ public class GameTypeSelectionController : MonoBehaviour, ISelection
         }
     }
 
-    Rect win = new Rect(10, 10, Screen.width - 10, Screen.height - 10);
+    Rect win;
 
     /// <summary>
     /// Raises the GU event.
     /// </summary>
     void OnGUI()
     {
+        win = new Rect(10, 10, Screen.width - 10, Screen.height - 10);
+
         // Start a new group
         GUI.BeginGroup(win);
 
