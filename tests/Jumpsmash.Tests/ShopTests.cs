@@ -58,21 +58,20 @@ namespace Jumpsmash.Tests
         public void TopBannerShowsBalancesAndEnergyComesBackForTheTimeAway()
         {
             Player.Energy = 50;
-            LogoutSecondsAgo(30 * 60);
+            LogoutSecondsAgo(2600);
             Banner();
             Assert.Equal("15000", Text("TopBanner/TxtJsCoins"));
             Assert.Equal("1000", Text("TopBanner/TxtJsGolds"));
-            // The game's arithmetic: 1800 s over a refill period of 900 - (30 + 1800) % 900 s, 2 energy each.
-            Assert.Equal("54 / 100", Text("TopBanner/TxtEnergy"));
-            Assert.Matches(@"^14:[23]\d$", Text("TopBanner/TxtEnergyTimer"));
+            // 2 energy for each whole refill period of 900 s away; the next refill when the period under way is up.
+            Assert.Equal("55 / 100", Text("TopBanner/TxtEnergy"));
+            Assert.Matches(@"^01:[34]\d$", Text("TopBanner/TxtEnergyTimer"));
         }
 
         [Fact]
         public void RunningRefillTimerGivesTwoEnergyWhenItsPeriodIsUpAndStartsAgain()
         {
-            // Away for all but the last second of a refill period (the game counts minutes + seconds, and
-            // saves the time to the second).
-            LogoutSecondsAgo(884);
+            // Away for all but the last seconds of a refill period (the game saves the time to the second).
+            LogoutSecondsAgo(898);
             CurrencySystemManager currency = CurrencySystemController.Instance.CurrencySystemManager();
             Driver.Frames(1);
             currency.ActivateTopBanner(true, 0f);

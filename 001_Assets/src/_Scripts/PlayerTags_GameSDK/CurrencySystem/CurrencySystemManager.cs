@@ -185,7 +185,7 @@ public class CurrencySystemManager : MonoBehaviour
     public void CheckEnergyOnStart()
     {
         CompareTime();
-        double energyToReceive = Math.Abs((differenceTotalTime.TotalSeconds / CDTimeValue) * 2);
+        double energyToReceive = Math.Abs((differenceTotalTime.TotalSeconds / fixedCDTimeValue) * 2);
         AddEnergy((int)energyToReceive);
     }
     #endregion
@@ -200,7 +200,7 @@ public class CurrencySystemManager : MonoBehaviour
     {
         CompareTime();
 
-        totalDifferenceTime = differenceTotalTime.TotalMinutes + differenceTotalTime.TotalSeconds;
+        totalDifferenceTime = differenceTotalTime.TotalSeconds;
         remainingDifferenceTime = totalDifferenceTime % CDTimeValue;
 
         if (totalDifferenceTime < CDTimeValue)
