@@ -455,6 +455,7 @@ public static class AssetBundleManager {
 
 		int firstIndex = _url.LastIndexOf("/");
 		int secondIndex = _url.LastIndexOf (".");
+		if (secondIndex <= firstIndex) secondIndex = _url.Length;
 		string bundleName = _url.Substring (firstIndex + 1, secondIndex - firstIndex - 1);
 
 		return bundleName;
@@ -484,7 +485,7 @@ public static class AssetBundleManager {
 
 		xmlDownloadFlag = true;
 
-		XmlNode rootNode = xmlDoc.FirstChild;
+		XmlNode rootNode = xmlDoc.DocumentElement;
 
 		if (rootNode.HasChildNodes) {
 			for (int i = 0; i < rootNode.ChildNodes.Count; i++) { // For read all node in list of xml file
@@ -534,7 +535,7 @@ public static class AssetBundleManager {
 
 		xmlDownloadFlag = true;
 
-		XmlNode rootNode = xmlDoc.FirstChild;
+		XmlNode rootNode = xmlDoc.DocumentElement;
 
 		if (rootNode.HasChildNodes) {
 			for (int i = 0; i < rootNode.ChildNodes.Count; i++) { // For read all node in list of xml file
