@@ -63,7 +63,7 @@ namespace RenmeNo.UserManager
 						string status = (string) table["status"];
 						lresp.status = string.IsNullOrEmpty(status) ? "0" : status;
 
-						string message = (string) table["profile_picture_url"];
+						string message = (string) table["message"];
 						lresp.ErrorMsg = string.IsNullOrEmpty(message) ? "" : message;
 
 						string sessionId = (string) table["macid"];
