@@ -356,8 +356,7 @@ public class GameController : MonoBehaviour {
 	}
 	public Sprite InitCharacterFlag(Country _c){
 		if (_c == Country.SELNORA_1 || _c == Country.SELNORA_2) {
-			Sprite[] selnoraFlagList = assetLoader.LoadSelnoraFlagSprite();
-			return selnoraFlagList[0];
+			return assetLoader.LoadSelnoraFlagSprite()[0];
 		}
 		if (flagList == null) {
 			flagList = assetLoader.LoadAllFlagSprite();
