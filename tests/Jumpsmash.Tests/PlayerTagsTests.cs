@@ -121,12 +121,12 @@ namespace Jumpsmash.Tests
         public void WrongPasswordShowsTheErrorThenLoginIsRememberedForTheNextStart()
         {
             string email = NewEmail();
-            Account(email, "secret1");
+            Account(email, "secret|1");
             StartToMenu();
             LogIn(email, "wrong12");
             Assert.Equal("wrong username or password", Message());
             Driver.Click(Popup + "Background/BtnClose");
-            LogIn(email, "secret1");
+            LogIn(email, "secret|1");
             Assert.Equal("PLAYERTAGS Login Successful!", Message());
             Driver.Click(Popup + "Popout/Button");
 

@@ -154,8 +154,8 @@ public class PlayerDataManager : MonoBehaviour
             int valueLength = value.Length;
 			
 			// Class variable Assignment
-			userName = value[0];
-			password = value[1];
+			userName = value[0].Replace("%7C", "|").Replace("%25", "%");
+			password = value[1].Replace("%7C", "|").Replace("%25", "%");
 			isAutoLogin = bool.Parse(value[2]);
 			loginStatus = int.Parse(value[3]);
 
@@ -168,8 +168,8 @@ public class PlayerDataManager : MonoBehaviour
 		
 		public string GetBasicLoginData()
 		{
-			string temp = userName + "|" +
-				password + "|" +
+			string temp = userName.Replace("%", "%25").Replace("|", "%7C") + "|" +
+				password.Replace("%", "%25").Replace("|", "%7C") + "|" +
 					isAutoLogin.ToString () + "|" +
 					loginStatus.ToString () + "|" +
 					isAvailableForReward.ToString ();
