@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Host;
 using UnityEngine;
@@ -11,14 +12,19 @@ namespace Jumpsmash.Tests
         [Fact]
         public void SplashThenLoadingScreenHandsOverToTheMenu()
         {
+            // A data file where the editor keeps the game data asset still leaves the default data loaded.
+            Directory.CreateDirectory("Assets/Resources/Data/Game");
+            File.WriteAllText("Assets/Resources/Data/Game/GameData", "");
             Engine.LoadScene("StartScene");
             RunUntilLoaded("LoadingScene", 15f);
             Driver.Frames(1);
+            Directory.Delete("Assets", true);
             Assert.NotNull(Object.FindObjectOfType<DataManager>());
             Assert.NotNull(Object.FindObjectOfType<PlayerDataManager>());
             Assert.NotNull(Object.FindObjectOfType<CurrencySystemManager>());
             Assert.NotNull(Object.FindObjectOfType<TournamentDataManager>());
             Assert.NotNull(Object.FindObjectOfType<AudioManager>());
+            Assert.Empty(Engine.Errors);
             Assert.False(string.IsNullOrEmpty(GameObject.Find("TipsText").GetComponent<Text>().text));
             Assert.Equal("Loading...", GameObject.Find("LoadingText").GetComponent<Text>().text);
             Driver.Wait(2.7f);

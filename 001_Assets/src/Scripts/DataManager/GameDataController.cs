@@ -11,13 +11,13 @@ public class GameDataController{
 	
 	public GameDataController (string _fileName)
 	{
-//		Load the default data if no save file present.
+//		Load the default data: every new data instance starts from it, save file present or not.
 		fileName = _fileName;
+		defaultGameData = (GameData)Resources.Load(fileResourcePath+fileName); 
 		if (File.Exists(fileFullPath+fileName))
 		{
 			return;
 		}
-		defaultGameData = (GameData)Resources.Load(fileResourcePath+fileName); 
 	}
 	
 	public GameData DataHolder {get; private set;}	//Game data holder to access the game data.
