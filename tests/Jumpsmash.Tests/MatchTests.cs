@@ -269,6 +269,8 @@ namespace Jumpsmash.Tests
             Assert.Equal("0", Text("ContentBox/Result/Player1Stat/TxtPlayer1MatchPoint"));
             Assert.Equal("2", Text("ContentBox/Result/Player2Stat/TxtPlayer2MatchPoint"));
             Assert.Equal(Data.MatchDuration, Text("ContentBox/Result/Player1Stat/TxtPlayer1MatchDuration"));
+            Assert.Equal(Data.player.stat.NetPlay.ToString(), Text("ContentBox/Result/Player1Stat/TxtPlayer1NetPlay"));
+            Assert.Equal(Data.opponent.stat.NetPlay.ToString(), Text("ContentBox/Result/Player2Stat/TxtPlayer2NetPlay"));
             Assert.Equal(PlayerType.PLAYER2, DataManager.Instance.WinnerType);
             Assert.False(DataManager.Instance.DailyAchievementData.WinGame);
             Assert.True(PlayerDataManager.Instance.dailyAchievementDict.Count > 0);

@@ -419,6 +419,7 @@ public class InformationBoxView : MonoBehaviour {
 		player1LongestRally.text = _data.player.stat.RallyCount.ToString();
 		player1SmashAttempt.text = _data.player.stat.SmashAttempt.ToString();
 		player1Smash.text = _data.player.stat.SmashSpeed.ToString() + "km/h";
+		player1NetPlay.text = _data.player.stat.NetPlay.ToString();
 		
 		player2StatName.text = player2Name.text;
 		player2MatchPoint.text = _data.opponent.WinningCount.ToString();
@@ -426,6 +427,7 @@ public class InformationBoxView : MonoBehaviour {
 		player2LongestRally.text = _data.opponent.stat.RallyCount.ToString();
 		player2SmashAttempt.text = _data.opponent.stat.SmashAttempt.ToString();
 		player2Smash.text = _data.opponent.stat.SmashSpeed.ToString() + "km/h";
+		player2NetPlay.text = _data.opponent.stat.NetPlay.ToString();
 
 		txtComfirmButton.text = LanguageManager.Instance.GetText ("done");
 	}
